@@ -89,7 +89,7 @@ public class CleanPageUIController : MonoBehaviour
     }
 
     public void ShowChecklistPopup(Transform btn){
-        BasePopUp.Show<CheckListPopup>("CleanupCheckListPopup", startTran: btn);
+        BasePopUp.Show<CheckListPopup>("CleanupCheckListPopup", scaleCenter: btn);
     }
 
 	public void ShowProgressChangeAnim(){

@@ -301,7 +301,7 @@ public class DressupGameViewController : BaseView
 	{
 		drager.OnTweenOverAction -= OnEyeShadowToolBack;
 		BlockLayer.Remove();
-		BasePopUp.Show<DressupEyePopupController>("MakeupEyePopup", drager.dragTarget);
+		BasePopUp.Show<MakeupEyePopupController>("MakeupEyePopup", drager.dragTarget);
 	}
 
 
@@ -406,7 +406,7 @@ public class DressupGameViewController : BaseView
 	{
 		drager.OnTweenOverAction -= OnLipstickToolBack;
 		BlockLayer.Remove();
-		BasePopUp.Show<DressupLisptickPopupController>("MakeupMouthPopup", drager.dragTarget);
+		BasePopUp.Show<MakeupLisptickPopupController>("MakeupMouthPopup", drager.dragTarget);
 	}
 
 

@@ -208,7 +208,7 @@ public class MakeupGameViewController : BaseView
         AudioManager.Instance.PlaySoundEffect("Level1/bags");
         tool.SetDragEnable(false);
         tool.enabled = false;
-        BasePopUp.Show<BagPopupController>("HiddBagPopup");
+        BasePopUp.Show<RingPopupController>("HiddBagPopup");
         tool.drager.BackPosition();
         tool.SetDragEnable(true);
     }

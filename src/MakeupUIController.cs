@@ -13,7 +13,10 @@ public class MakeupUIController : MonoBehaviour
     public RectTransform btnProgress;
 
     public RectTransform firstBar;
+    [SerializeField]
     private RectTransform m_SecondContent;
+    public RectTransform blusherIcons;
+    public RectTransform clothIcons;
 
     public RectTransform handTip;
 
@@ -134,6 +137,20 @@ public class MakeupUIController : MonoBehaviour
     {
         btnProgress.DOKill();
         btnProgress.DOAnchorPosX(90, 0.4f).SetEase(Ease.InBack).OnComplete(() => btnProgress.gameObject.SetActive(false));
+    }
+
+    public void ShowSecondBar(RectTransform bar)
+    {
+        // secondContent holds one bar at a time; the new bar slides in from 30% of its width.
+        ClearSecondBarContent();
+        bar.gameObject.SetActive(true);
+        bar.SetParent(m_SecondContent);
+        bar.localScale = Vector3.one;
+        bar.anchoredPosition = new Vector2(bar.sizeDelta.x * 0.3f, 0);
+        m_SecondContent.sizeDelta = new Vector2(bar.sizeDelta.x, m_SecondContent.sizeDelta.y);
+        m_SecondContent.anchoredPosition = Vector2.zero;
+        bar.DOKill();
+        bar.DOAnchorPosX(0, 1).SetDelay(0.1f).SetEase(Ease.OutBack);
     }
 
     private void ClearSecondBarContent()

@@ -121,7 +121,7 @@ public class PhonePopupController : BasePopUp
 		yield return new WaitForSeconds(0.5f);
 
 		AudioManager.Instance.PlaySoundEffect("UI/pop_up_close");
-		if (animType == PopAnimType.Slide)
+		if (animType == AnimType.TopToCenter)
         {
             yield return container.DOAnchorPosY(1200, 0.6f).SetEase(Ease.InBack).WaitForCompletion();
         }

@@ -202,7 +202,7 @@ public class RingPopupController : BasePopUp
         }
         yield return new WaitForSeconds(0.5f);
         AudioManager.Instance.PlaySoundEffect("UI/pop_up_close");
-        if(animType == AnimType.Alpha)
+        if(animType == AnimType.TopToCenter)
         {
             yield return container.DOAnchorPosY(1200f, 0.6f).SetEase(Ease.InBack).WaitForCompletion();
         }

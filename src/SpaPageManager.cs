@@ -59,7 +59,10 @@ public class SpaPageManager : GamePageManager
         // cases return true.
         if (STEP_1 && STEP_2 && STEP_3 && STEP_4 && STEP_5)
         {
-            StartCoroutine(ShowLevelComplete());
+            // The ending dialogue runs first; its end (or skip) shows the level complete.
+            storyController.gameObject.SetActive(true);
+            storyController.OnPreloaded += () => storyController.StartCoroutine(storyController.ShowAnim1());
+            storyController.StartPreLoad();
             return true;
         }
         else if (STEP_1 && STEP_2 && STEP_3 && STEP_4)

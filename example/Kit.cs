@@ -1,0 +1,83 @@
+// The example's scene-building helpers: what the Unity editor does when a scene or prefab is saved with
+// objects in it and their inspector fields set.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Kit
+{
+    /// An inactive root; the builder wires it, then activates it so Awake runs on the finished scene.
+    public static GameObject Root(string name)
+    {
+        var go = new GameObject(name);
+        go.SetActive(false);
+        return go;
+    }
+
+    public static GameObject Child(Transform parent, string name, bool ui = false)
+    {
+        var go = ui ? new GameObject(name, typeof(RectTransform)) : new GameObject(name);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    public static T Add<T>(Transform parent, string name, bool ui = false) where T : Component
+    {
+        return Child(parent, name, ui).AddComponent<T>();
+    }
+
+    public static RectTransform UI(Transform parent, string name, float x = 0, float y = 0)
+    {
+        var rt = (RectTransform)Child(parent, name, true).transform;
+        rt.anchoredPosition = new Vector2(x, y);
+        return rt;
+    }
+
+    /// The main camera (orthographic, 100 pixels a unit on a 768x1136 screen) and a canvas tagged
+    /// "Canvas" whose UI units are pixels.
+    public static RectTransform CameraAndCanvas(Transform root)
+    {
+        var cam = Add<Camera>(root, "Main Camera");
+        cam.tag = "MainCamera";
+        cam.orthographic = true;
+        cam.orthographicSize = 5.68f;
+        cam.transform.position = new Vector3(0, 0, -10);
+        var canvas = Add<Canvas>(root, "Canvas", true);
+        canvas.tag = "Canvas";
+        canvas.transform.localScale = Vector3.one * 0.01f;
+        return (RectTransform)canvas.transform;
+    }
+
+    /// Fills every empty object field of c (public or [SerializeField]) with a new child named after the
+    /// field: UI types (Graphic, RectTransform) under ui, the rest under world; Material fields get a
+    /// new material.
+    public static void Fill(Component c, Transform world, Transform ui = null)
+    {
+        for (var type = c.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+        {
+            foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+            {
+                if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+                    continue;
+                var value = f.GetValue(c) as UnityEngine.Object;
+                if (value != null)
+                    continue;
+                bool isUI = typeof(Graphic).IsAssignableFrom(f.FieldType) || f.FieldType == typeof(RectTransform);
+                if (f.FieldType == typeof(Material))
+                    f.SetValue(c, new Material(Shader.Find("Sprites/Default")) { name = f.Name });
+                else if (f.FieldType == typeof(GameObject))
+                    f.SetValue(c, Child(world, f.Name));
+                else if (f.FieldType == typeof(Transform) || f.FieldType == typeof(RectTransform))
+                    f.SetValue(c, Child(isUI && ui != null ? ui : world, f.Name, isUI).transform);
+                else if (typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                    f.SetValue(c, Child(isUI && ui != null ? ui : world, f.Name, isUI).AddComponent(f.FieldType));
+            }
+        }
+    }
+
+    public static BasePageManager.Asset Asset(string path, BasePageManager.AssetType type)
+    {
+        return new BasePageManager.Asset { folder = BasePageManager.AssetPath.StreamingAssets, type = type, path = path };
+    }
+}
