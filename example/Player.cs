@@ -153,6 +153,8 @@ public static class Player
         s.Append(" active=" + c.gameObject.activeInHierarchy);
         if (c is Behaviour b)
             s.Append(" enabled=" + b.enabled);
+        if (c is Renderer r)
+            s.Append(" enabled=" + r.enabled);
         if (c is Transform t)
             s.Append(" position=" + t.position + " scale=" + t.localScale);
         if (c is SpriteRenderer sr)
