@@ -1,4 +1,3 @@
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -84,21 +83,8 @@ public class AudioManager : MonoBehaviour
         }
         source.clip = clip;
         source.loop = loop;
-        source.volume = fade ? 0 : volume;
+        source.volume = volume;
         source.Play();
-        if (fade)
-            StartCoroutine(FadeIn(source, volume, 1f));
-    }
-
-    IEnumerator FadeIn(AudioSource source, float volume, float duration)
-    {
-        for (float t = 0; t < duration && source; t += Time.deltaTime)
-        {
-            source.volume = volume * t / duration;
-            yield return null;
-        }
-        if (source)
-            source.volume = volume;
     }
 
     public void StopMusicByPath(string path)

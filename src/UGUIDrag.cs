@@ -47,7 +47,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             m_startPos = dragTarget.position;
             m_hasStart = true;
         }
-        m_offset = dragTarget.position - PointerWorld(eventData);
+        m_offset = dragTarget.position - PointerWorld(eventData.pressPosition);
         isDragging = true;
         InputUtil.isOnUI = true;
         if (OnBeginDragAction != null)
@@ -58,7 +58,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     {
         if (!isDragging || !canDrag || !enabled)
             return;
-        Vector3 pos = PointerWorld(eventData) + m_offset;
+        Vector3 pos = PointerWorld(eventData.position) + m_offset;
         pos.z = dragTarget.position.z;
         dragTarget.position = pos;
     }
@@ -74,9 +74,9 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             BackPosition();
     }
 
-    Vector3 PointerWorld(PointerEventData eventData)
+    Vector3 PointerWorld(Vector2 screen)
     {
-        return Camera.main.ScreenToWorldPoint(eventData.position);
+        return Camera.main.ScreenToWorldPoint(screen);
     }
 
     void StopDragging()
