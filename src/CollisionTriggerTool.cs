@@ -21,6 +21,11 @@ public class CollisionTriggerTool : BaseTool
 
     bool m_isHover;
 
+    protected virtual void Hover()
+    {
+        onHover.Invoke(this);
+    }
+
     void Update()
     {
         Collider2D hit = null;
@@ -41,7 +46,7 @@ public class CollisionTriggerTool : BaseTool
         {
             m_isHover = true;
             currentCollider = hit;
-            onHover.Invoke(this);
+            Hover();
         }
         else if (m_isHover)
         {

@@ -23,9 +23,8 @@ public class IapPopUp : BasePopUp
 
     public static bool IsBought(IapShopType type)
     {
-        // The full levels product covers everything.
-        return PlayerPrefs.GetInt("iap_" + PRODUCT_FULL_LEVEL, 0) == 1
-            || PlayerPrefs.GetInt("iap_" + type.ToString().ToLower(), 0) == 1;
+        // The one product on sale, the full levels, covers every shop type.
+        return PlayerPrefs.GetInt("iap_" + PRODUCT_FULL_LEVEL, 0) == 1;
     }
 
     public void OnClickBuy()

@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 using UnityEngine.Events;
 
 /// <summary>
@@ -7,22 +6,22 @@ using UnityEngine.Events;
 /// dirt). onBegin fires on the first stroke, onComplete once, when no more than 1 - completeRate
 /// of the canvas is left.
 /// </summary>
-public class ScribbleCleanTool : BaseTool
+public class ScribbleCleanTool : PainterTool
 {
     [Serializable]
     public class ToolEvent : UnityEvent<ScribbleCleanTool>
     {
     }
 
-    [Space]
-    public RenderTexturePainter painterCanvas;
-    public float completeRate = 0.8f;
     public UnityEvent onBegin = new UnityEvent();
     public ToolEvent onComplete = new ToolEvent();
 
-    private bool m_drawing;
     private bool m_begun;
-    private bool m_complete;
+
+    protected override bool isErase
+    {
+        get { return true; }
+    }
 
     protected override void Start()
     {
@@ -31,30 +30,20 @@ public class ScribbleCleanTool : BaseTool
         painterCanvas.isErase = true;
         if (!painterCanvas.isInited)
             painterCanvas.Init();
+        painterCanvas.isErase = false;
     }
 
-    void Update()
+    protected override void OnStroke()
     {
-        if (drager && drager.isDragging && drager.dragTarget)
+        if (!m_begun)
         {
-            if (!m_begun)
-            {
-                m_begun = true;
-                onBegin.Invoke();
-            }
-            m_drawing = true;
-            painterCanvas.isErase = true;
-            painterCanvas.Drawing(Camera.main.WorldToScreenPoint(drager.dragTarget.position), Camera.main, false);
-            if (!m_complete && painterCanvas.coverage <= 1 - completeRate)
-            {
-                m_complete = true;
-                onComplete.Invoke(this);
-            }
+            m_begun = true;
+            onBegin.Invoke();
         }
-        else if (m_drawing)
-        {
-            m_drawing = false;
-            painterCanvas.EndDraw();
-        }
+    }
+
+    protected override void Complete()
+    {
+        onComplete.Invoke(this);
     }
 }

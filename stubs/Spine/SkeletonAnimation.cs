@@ -8,7 +8,5 @@ namespace Spine.Unity
     {
         public Spine.Skeleton skeleton = new Spine.Skeleton();
         public Spine.AnimationState state = new Spine.AnimationState();
-        public Spine.Skeleton Skeleton { get { return skeleton; } }
-        public Spine.AnimationState AnimationState { get { return state; } }
     }
 }

@@ -30,19 +30,15 @@ namespace UnityEngine
 
     public class AudioSource : Behaviour
     {
-        bool m_Playing, m_Paused;
-        double m_Start, m_OneShotEnd;
+        bool m_Playing;
+        double m_Start;
         float m_Length;
         Engine.Timer m_Delay;
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1;
-        public float pitch { get; set; } = 1;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
-        /// Until the clip's length has passed (or while looping), or a one-shot is still sounding.
-        public bool isPlaying => isActiveAndEnabled && !m_Paused && ((m_Playing && (loop || Engine.s_Time < m_Start + m_Length - 1e-4)) || Engine.s_Time < m_OneShotEnd - 1e-4);
-        public float time => m_Playing ? (float)(Engine.s_Time - m_Start) : 0;
+        /// Until the clip's length has passed (or while looping).
+        public bool isPlaying => isActiveAndEnabled && m_Playing && (loop || Engine.s_Time < m_Start + m_Length - 1e-4);
 
         public void Play() { CancelDelay(); Begin(); }
         public void PlayDelayed(float delay)
@@ -52,28 +48,16 @@ namespace UnityEngine
             if (delay <= 0) Begin();
             else m_Delay = Engine.AddTimer(this, delay, Begin);
         }
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1)
-        {
-            if (clip == null || !CanPlay()) return;
-            Engine.log.WriteLine("sound: " + clip.name);
-            m_OneShotEnd = Math.Max(m_OneShotEnd, Engine.s_Time + clip.length);
-        }
-        public void Stop() { CancelDelay(); m_Playing = m_Paused = false; m_OneShotEnd = 0; }
-        public void Pause() => m_Paused = true;
-        public void UnPause() => m_Paused = false;
+        public void Stop() { CancelDelay(); m_Playing = false; }
 
         void CancelDelay() { if (m_Delay != null) m_Delay.m_Dead = true; m_Delay = null; }
-        bool CanPlay()
-        {
-            if (!isActiveAndEnabled) Debug.LogWarning("Can not play a disabled audio source");
-            return isActiveAndEnabled;
-        }
         void Begin()
         {
             m_Delay = null;
             m_Playing = false;
-            if (clip == null || !CanPlay()) return;
-            m_Playing = true; m_Paused = false;
+            if (clip == null) return;
+            if (!isActiveAndEnabled) { Debug.LogWarning("Can not play a disabled audio source"); return; }
+            m_Playing = true;
             m_Start = Engine.s_Time;
             m_Length = clip.length;
             Engine.log.WriteLine("sound: " + clip.name);

@@ -21,8 +21,6 @@ namespace UnityEngine
         public static Dictionary<string, Action> scenes = new Dictionary<string, Action>();
         public static Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
         public static bool quit;
-        /// Exceptions thrown by game code in messages, coroutines, invokes and handlers (also logged, as Unity's console would).
-        public static readonly List<Exception> errors = new List<Exception>();
         /// Raised at the end of Reset, for stand-ins that keep their own statics.
         public static event Action onReset;
 
@@ -34,19 +32,17 @@ namespace UnityEngine
         static readonly Dictionary<string, GameObject> s_PrefabAssets = new Dictionary<string, GameObject>();
         static readonly Dictionary<(Type, string), MethodInfo> s_Messages = new Dictionary<(Type, string), MethodInfo>();
         static readonly Queue<(int kind, GameObject target, Vector2 pos, bool overUI)> s_Pointer = new Queue<(int, GameObject, Vector2, bool)>();
-        internal static double s_Time, s_Unscaled, s_LevelLoad;
+        internal static double s_Time;
         internal static int s_Frame;
-        internal static string s_PendingScene, s_ActiveScene = "";
-        static AsyncOperation s_SceneOp;
+        static string s_PendingScene;
         static bool s_Resetting;
         // pointer state, read by Input, Event and EventSystem
         internal static bool s_Held, s_Down, s_Up, s_OverUI;
         internal static Vector3 s_Mouse;
-        internal static EventType s_GuiType = EventType.Repaint;
-        internal static Vector2 s_GuiDelta;
+        static EventType s_GuiType = EventType.Repaint;
         static PointerEventData s_Ped;
-        static GameObject s_PressTarget;
-        static bool s_DragTried;
+        static GameObject s_PressTarget, s_PressHandler, s_DragHandler;
+        static bool s_DragTried, s_Dragging;
 
         // ---- loop ----
         public static void Reset()
@@ -62,20 +58,20 @@ namespace UnityEngine
             finally { s_Resetting = false; }
             s_Objects.Clear(); s_Behaviours.Clear(); s_Coroutines.Clear(); s_Timers.Clear(); s_DestroyQueue.Clear();
             s_PrefabAssets.Clear(); s_Messages.Clear(); s_Pointer.Clear();
-            s_PendingScene = null; s_SceneOp = null; s_ActiveScene = "";
-            s_Time = s_Unscaled = s_LevelLoad = 0; s_Frame = 0; Time.timeScale = 1;
-            s_Held = s_Down = s_Up = s_OverUI = false; s_Mouse = Vector3.zero; s_Ped = null; s_PressTarget = null;
+            s_PendingScene = null;
+            s_Time = 0; s_Frame = 0;
+            s_Held = s_Down = s_Up = s_OverUI = s_Dragging = false; s_Mouse = Vector3.zero; s_Ped = null;
+            s_PressTarget = s_PressHandler = s_DragHandler = null;
             s_GuiType = EventType.Repaint; Event.current = null;
-            quit = false; errors.Clear(); Random.InitState(0);
-            PlayerPrefs.s_Values = null; EventSystem.s_Fallback = null; RenderTexture.active = null;
+            quit = false; Random.s_Rng = new System.Random(0);
+            PlayerPrefs.s_Values = null;
             onReset?.Invoke();
         }
 
         public static void Step()
         {
             s_Frame++;
-            s_Time += Frame * Time.timeScale;
-            s_Unscaled += Frame;
+            s_Time += Frame;
             PointerPhase();
             foreach (var mb in s_Behaviours.ToArray())
                 if (!mb.m_Started && mb.m_Awoken && mb.isActiveAndEnabled) { mb.m_Started = true; Call(mb, "Start"); }
@@ -83,7 +79,7 @@ namespace UnityEngine
             RunCoroutines(false);
             RunTimers();
             RunMessage("LateUpdate");
-            Event.current = new Event { type = s_GuiType, mousePosition = new Vector2(s_Mouse.x, Screen.height - s_Mouse.y), delta = s_GuiDelta };
+            Event.current = new Event { type = s_GuiType, mousePosition = new Vector2(s_Mouse.x, Screen.height - s_Mouse.y) };
             RunMessage("OnGUI");
             Event.current = null;
             RunCoroutines(true);
@@ -101,8 +97,8 @@ namespace UnityEngine
 
         public static void Run(float seconds)
         {
-            double end = s_Unscaled + seconds - Eps;
-            while (!quit && s_Unscaled < end) Step();
+            double end = s_Time + seconds - Eps;
+            while (!quit && s_Time < end) Step();
         }
 
         static void RunMessage(string msg)
@@ -111,7 +107,7 @@ namespace UnityEngine
             {
                 if (!mb.m_Started || !mb.isActiveAndEnabled) continue;
                 var m = Msg(mb.GetType(), msg);
-                if (m != null) Invoke(mb, m, null);
+                if (m != null) Invoke(mb, m);
             }
         }
 
@@ -126,7 +122,7 @@ namespace UnityEngine
             return s_Messages[(type, name)] = m;
         }
 
-        internal static MethodInfo FindMethod(Type type, string name)
+        static MethodInfo FindMethod(Type type, string name)
         {
             for (var t = type; t != null; t = t.BaseType)
             {
@@ -136,38 +132,37 @@ namespace UnityEngine
             return null;
         }
 
-        internal static object Invoke(object target, MethodInfo m, object[] args)
+        static object Invoke(object target, MethodInfo m)
         {
-            try { return m.Invoke(target, args); }
+            try { return m.Invoke(target, null); }
             catch (TargetInvocationException e) { LogException(e.InnerException ?? e); }
             catch (Exception e) { LogException(e); }
             return null;
         }
 
-        internal static void Call(MonoBehaviour mb, string msg)
+        static void Call(MonoBehaviour mb, string msg)
         {
             var m = Msg(mb.GetType(), msg);
             if (m == null) return;
-            var r = Invoke(mb, m, null);
-            if (msg == "Start" && r is IEnumerator e && !mb.m_Destroyed) StartCoroutine(mb, e, null);
+            var r = Invoke(mb, m);
+            if (msg == "Start" && r is IEnumerator e && !mb.m_Destroyed) StartCoroutine(mb, e);
         }
 
-        internal static void LogException(Exception e)
+        /// Exceptions thrown by game code in messages, coroutines, invokes and handlers go to the log, as Unity's console would.
+        static void LogException(Exception e)
         {
-            if (s_Resetting) return;
-            errors.Add(e);
-            log.WriteLine("exception: " + e);
+            if (!s_Resetting) log.WriteLine("exception: " + e);
         }
 
         // ---- activation ----
-        internal static void Attach(GameObject go, Component c, bool initFields)
+        internal static void Attach(GameObject go, Component c)
         {
             c.m_GameObject = go;
             go.m_Components.Add(c);
             if (c is MonoBehaviour mb)
             {
                 s_Behaviours.Add(mb);
-                if (initFields) Serialization.InitDefaults(mb, 0);
+                Serialization.InitDefaults(mb, 0);
                 Refresh(mb);
             }
         }
@@ -196,15 +191,17 @@ namespace UnityEngine
             bool run = mb.m_Enabled && go.activeInHierarchy;
             if (run && !mb.m_OnEnabled) { mb.m_OnEnabled = true; Call(mb, "OnEnable"); }
             else if (!run && mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, "OnDisable"); }
-            if (!go.activeInHierarchy) StopCoroutines(mb, c => true);
+            if (!go.activeInHierarchy) StopCoroutines(mb);
         }
 
-        internal static void ReplaceTransform(GameObject go, RectTransform rt)
+        internal static void ReplaceTransform(GameObject go)
         {
             var old = go.m_Transform;
-            rt.m_GameObject = go;
-            rt.CopyFrom(old);
-            rt.m_Parent = old.m_Parent;
+            var rt = new RectTransform
+            {
+                m_GameObject = go, m_Parent = old.m_Parent, m_LocalPosition = old.m_LocalPosition, m_LocalScale = old.m_LocalScale,
+                m_LocalRotation = old.m_LocalRotation, m_EulerHint = old.m_EulerHint,
+            };
             if (old.m_Parent is not null) old.m_Parent.m_Children[old.m_Parent.m_Children.IndexOf(old)] = rt;
             rt.m_Children.AddRange(old.m_Children);
             foreach (var ch in rt.m_Children) ch.m_Parent = rt;
@@ -215,16 +212,9 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> LiveObjects() => s_Objects.ToArray().Where(g => !g.m_Destroyed && !g.m_Asset);
 
-        internal static IEnumerable<Object> FindAll(Type type, bool includeInactive)
-        {
-            foreach (var go in LiveObjects())
-            {
-                if (!includeInactive && !go.activeInHierarchy) continue;
-                if (type.IsInstanceOfType(go)) yield return go;
-                foreach (var c in go.m_Components.ToArray())
-                    if (!c.m_Destroyed && type.IsInstanceOfType(c)) yield return c;
-            }
-        }
+        /// The components of type T in the world (the files look for components only).
+        internal static IEnumerable<T> FindAll<T>(bool includeInactive) =>
+            LiveObjects().Where(g => includeInactive || g.activeInHierarchy).SelectMany(g => g.m_Components.ToArray()).Where(c => !c.m_Destroyed).OfType<T>();
 
         internal static List<Component> InChildren(GameObject go, bool includeInactive)
         {
@@ -239,14 +229,6 @@ namespace UnityEngine
             return list;
         }
 
-        internal static List<Component> InParents(GameObject go, bool includeInactive)
-        {
-            var list = new List<Component>();
-            for (var t = go.m_Transform; t is not null; t = t.m_Parent)
-                if (includeInactive || t.m_GameObject.activeInHierarchy) list.AddRange(t.m_GameObject.m_Components.Where(c => !c.m_Destroyed));
-            return list;
-        }
-
         // ---- destroy ----
         internal static void QueueDestroy(Object o, float t)
         {
@@ -258,7 +240,6 @@ namespace UnityEngine
         {
             if (o is null || o.m_Destroyed) return;
             if (o is GameObject go) DestroyObject(go, true);
-            else if (o is Transform) Debug.LogError("Destroying the transform component is not permitted. Destroy the GameObject instead.");
             else if (o is Component c)
             {
                 if (c is MonoBehaviour mb) Unload(mb, true);
@@ -273,8 +254,7 @@ namespace UnityEngine
             if (messages && mb.m_OnEnabled) { mb.m_OnEnabled = false; Call(mb, "OnDisable"); }
             if (messages && mb.m_Awoken && !mb.m_Destroyed) Call(mb, "OnDestroy");
             mb.m_OnEnabled = false;
-            StopCoroutines(mb, c => true);
-            CancelInvokes(mb, null);
+            StopCoroutines(mb);
             foreach (var t in s_Timers) if (ReferenceEquals(t.m_Owner, mb)) t.m_Dead = true;
         }
 
@@ -304,7 +284,8 @@ namespace UnityEngine
             go.m_Transform.m_Parent?.m_Children.Remove(go.m_Transform);
         }
 
-        // ---- instantiate / prefabs ----
+        // ---- prefabs ----
+        /// The asset of a registered prefab: built once, inactive, outside the world.
         internal static GameObject LoadPrefab(string path)
         {
             if (prefabs == null || path == null || !prefabs.TryGetValue(path, out var build)) return null;
@@ -322,99 +303,30 @@ namespace UnityEngine
             return s_PrefabAssets[path] = asset;
         }
 
-        internal static Object Instantiate(Object original, Transform parent, bool worldStays, Vector3? pos, Quaternion? rot)
+        /// Builds a fresh copy with the prefab's builder, activates it (so Awake runs) and returns the object
+        /// of the original's type. The files instantiate nothing but Resources.Load results.
+        internal static Object Instantiate(Object original)
         {
             if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             var src = original as GameObject ?? (original as Component)?.m_GameObject;
-            if (src == null)
+            if (src?.m_Builder == null) throw new NotSupportedException("Only prefabs can be instantiated here: " + original.name);
+            var root = src.m_Builder();
+            root.m_Builder = src.m_Builder;
+            root.m_Active = false;
+            Object result = root;
+            if (original is Component oc)
             {
-                var copy = original.CloneAsset();
-                copy.name = original.name + "(Clone)";
-                return copy;
-            }
-            GameObject root;
-            var map = new Dictionary<Object, Object>();
-            if (src.m_Builder != null)
-            {
-                root = src.m_Builder();
-                root.m_Builder = src.m_Builder;
-                root.m_Active = false;
-                map[src] = root;
-                foreach (var g in src.m_Components.GroupBy(c => c.GetType()))
-                {
-                    var mine = root.m_Components.Where(c => c.GetType() == g.Key).ToList();
-                    int i = 0;
-                    foreach (var c in g) { if (i < mine.Count) map[c] = mine[i]; i++; }
-                }
-            }
-            else
-            {
-                root = CloneTree(src, map, null);
-                foreach (var pair in map.ToArray())
-                    if (pair.Key is Component sc && !(sc is Transform)) CopyFields(sc, (Component)pair.Value, map);
-                var rt = root.m_Transform;
-                if (pos == null && (parent is null || worldStays)) { rt.m_LocalPosition = src.m_Transform.position; rt.m_LocalRotation = src.m_Transform.rotation; }
+                var type = oc.GetType();
+                int i = src.m_Components.Where(c => c.GetType() == type).ToList().IndexOf(oc);
+                result = root.m_Components.Where(c => c.GetType() == type).ElementAtOrDefault(i);
             }
             root.m_Name = src.m_Name + "(Clone)";
-            if (parent != null) root.m_Transform.SetParent(parent, worldStays || pos != null);
-            if (pos != null) { root.m_Transform.position = pos.Value; root.m_Transform.rotation = rot ?? Quaternion.identity; }
-            root.SetActive(src.m_Builder != null || src.m_Active);
-            return map.TryGetValue(original, out var result) ? result : null;
-        }
-
-        static GameObject CloneTree(GameObject src, Dictionary<Object, Object> map, Transform parent)
-        {
-            var go = new GameObject(src.m_Name) { layer = src.layer, tag = src.tag };
-            go.m_Active = parent is null ? false : src.m_Active;
-            if (src.m_Transform is RectTransform) ReplaceTransform(go, new RectTransform());
-            go.m_Transform.CopyFrom(src.m_Transform);
-            map[src] = go;
-            map[src.m_Transform] = go.m_Transform;
-            if (parent is not null) { go.m_Transform.m_Parent = parent; parent.m_Children.Add(go.m_Transform); }
-            foreach (var c in src.m_Components.ToArray())
-            {
-                if (c is Transform || c.m_Destroyed) continue;
-                var n = (Component)Activator.CreateInstance(c.GetType(), true);
-                Attach(go, n, false);
-                map[c] = n;
-            }
-            foreach (var ch in src.m_Transform.m_Children.ToArray()) CloneTree(ch.m_GameObject, map, go.m_Transform);
-            return go;
-        }
-
-        static void CopyFields(Component src, Component dst, Dictionary<Object, Object> map)
-        {
-            if (src is Behaviour sb) ((Behaviour)dst).m_Enabled = sb.m_Enabled;
-            for (var t = src.GetType(); t != typeof(MonoBehaviour) && t != typeof(Behaviour) && t != typeof(Component); t = t.BaseType)
-            {
-                bool engine = t.Assembly == typeof(Object).Assembly;
-                foreach (var f in t.GetFields(Any))
-                    if (!f.IsInitOnly && !f.IsLiteral && (engine || Serialization.IsSerialized(f)))
-                        f.SetValue(dst, Remap(f.GetValue(src), map));
-            }
-        }
-
-        static object Remap(object v, Dictionary<Object, Object> map)
-        {
-            switch (v)
-            {
-                case null: return null;
-                case Object o: return map.TryGetValue(o, out var n) ? n : o;
-                case UnityEventBase e: return e.CloneEvent();
-                case Array a:
-                    var na = (Array)a.Clone();
-                    if (!a.GetType().GetElementType().IsValueType) for (int i = 0; i < a.Length; i++) na.SetValue(Remap(a.GetValue(i), map), i);
-                    return na;
-                case IList l when v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>):
-                    var nl = (IList)Activator.CreateInstance(v.GetType());
-                    foreach (var x in l) nl.Add(Remap(x, map));
-                    return nl;
-                default: return v;
-            }
+            root.SetActive(true);
+            return result;
         }
 
         // ---- coroutines ----
-        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
         {
             if (routine == null) { Debug.LogError("Coroutine couldn't be started: the routine is null"); return null; }
             if (mb.m_Destroyed || mb.m_GameObject == null || !mb.m_GameObject.activeInHierarchy)
@@ -422,7 +334,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + mb.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { m_Owner = mb, m_Root = routine, m_Method = method };
+            var co = new Coroutine { m_Owner = mb };
             co.m_Stack.Push(routine);
             s_Coroutines.Add(co);
             Advance(co);
@@ -488,10 +400,11 @@ namespace UnityEngine
             s_Coroutines.RemoveAll(c => c.m_Done);
         }
 
-        internal static void StopCoroutines(MonoBehaviour mb, Func<Coroutine, bool> which)
+        /// Stops all of mb's coroutines.
+        internal static void StopCoroutines(MonoBehaviour mb)
         {
             foreach (var co in s_Coroutines)
-                if (!co.m_Done && ReferenceEquals(co.m_Owner, mb) && which(co)) Finish(co);
+                if (!co.m_Done && ReferenceEquals(co.m_Owner, mb)) Finish(co);
         }
 
         // ---- invokes and timers ----
@@ -519,7 +432,7 @@ namespace UnityEngine
             var t = AddTimer(mb, time, () =>
             {
                 if (m == null) Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + method + " couldn't be called.");
-                else Invoke(mb, m, null);
+                else Invoke(mb, m);
             });
             t.m_Method = method; t.m_Rate = rate; t.m_Repeat = repeat;
         }
@@ -527,11 +440,8 @@ namespace UnityEngine
         internal static void CancelInvokes(MonoBehaviour mb, string method)
         {
             foreach (var t in s_Timers)
-                if (ReferenceEquals(t.m_Owner, mb) && t.m_Method != null && (method == null || t.m_Method == method)) t.m_Dead = true;
+                if (ReferenceEquals(t.m_Owner, mb) && t.m_Method != null && t.m_Method == method) t.m_Dead = true;
         }
-
-        internal static bool IsInvoking(MonoBehaviour mb, string method) =>
-            s_Timers.Any(t => !t.m_Dead && ReferenceEquals(t.m_Owner, mb) && t.m_Method != null && (method == null || t.m_Method == method));
 
         static void RunTimers()
         {
@@ -547,30 +457,22 @@ namespace UnityEngine
         }
 
         // ---- scenes ----
-        internal static void RequestScene(string name, AsyncOperation op)
+        internal static void RequestScene(string name)
         {
             log.WriteLine("scene: " + name);
             s_PendingScene = name;
-            s_SceneOp = op;
         }
 
         static void SwitchScene()
         {
             var name = s_PendingScene;
-            var op = s_SceneOp;
-            s_PendingScene = null; s_SceneOp = null;
+            s_PendingScene = null;
             foreach (var go in s_Objects.ToArray())
                 if (!go.m_Destroyed && go.m_Transform.m_Parent is null && !go.m_DontDestroy) DestroyObject(go, true);
             s_Objects.RemoveAll(g => g.m_Destroyed);
             s_Behaviours.RemoveAll(b => b.m_Destroyed);
-            s_LevelLoad = s_Time;
-            if (scenes != null && scenes.TryGetValue(name, out var build))
-            {
-                s_ActiveScene = name;
-                build();
-            }
+            if (scenes != null && scenes.TryGetValue(name, out var build)) build();
             else quit = true;
-            if (op != null) op.m_DoneFrame = s_Frame;
         }
 
         // ---- pointer ----
@@ -584,7 +486,6 @@ namespace UnityEngine
             s_Down = s_Up = false;
             if (!s_Held) s_OverUI = false;
             s_GuiType = EventType.Repaint;
-            s_GuiDelta = Vector2.zero;
             if (s_Pointer.Count == 0) return;
             var a = s_Pointer.Dequeue();
             if (a.kind == 1) Down(a.target, a.pos, a.overUI);
@@ -595,53 +496,44 @@ namespace UnityEngine
         static void Down(GameObject target, Vector2 pos, bool overUI)
         {
             s_Held = s_Down = true;
-            s_Mouse = pos; s_OverUI = overUI; s_PressTarget = target; s_DragTried = false;
+            s_Mouse = pos; s_OverUI = overUI; s_PressTarget = target; s_DragTried = s_Dragging = false;
             s_GuiType = EventType.MouseDown;
-            var hit = new RaycastResult { gameObject = target, screenPosition = pos, worldPosition = target != null ? target.transform.position : Vector3.zero };
-            var ped = s_Ped = new PointerEventData(EventSystem.current)
-            {
-                position = pos, pressPosition = pos, button = PointerEventData.InputButton.Left, clickTime = Time.unscaledTime, clickCount = 1,
-                eligibleForClick = true, pointerPressRaycast = hit, pointerCurrentRaycast = hit, pointerEnter = target, rawPointerPress = target,
-            };
+            var ped = s_Ped = new PointerEventData { position = pos, pressPosition = pos };
             var down = FindUp<IPointerDownHandler>(target);
-            ped.pointerPress = down ?? FindUp<IPointerClickHandler>(target);
+            s_PressHandler = down ?? FindUp<IPointerClickHandler>(target);
             Exec<IPointerDownHandler>(down, h => h.OnPointerDown(ped));
-            Exec<IInitializePotentialDragHandler>(FindUp<IDragHandler>(target), h => h.OnInitializePotentialDrag(ped));
         }
 
         static void Move(Vector2 pos)
         {
             s_Mouse = pos;
+            if (!s_Held) return;
             var ped = s_Ped;
-            if (!s_Held || ped == null) return;
-            ped.delta = pos - ped.position;
             ped.position = pos;
             s_GuiType = EventType.MouseDrag;
-            s_GuiDelta = new Vector2(ped.delta.x, -ped.delta.y);
             if (!s_DragTried)
             {
                 s_DragTried = true;
-                var d = FindUp<IDragHandler>(s_PressTarget);
-                if (d != null)
+                s_DragHandler = FindUp<IDragHandler>(s_PressTarget);
+                if (s_DragHandler != null)
                 {
-                    ped.pointerDrag = d; ped.dragging = true; ped.eligibleForClick = false;
-                    Exec<IBeginDragHandler>(d, h => h.OnBeginDrag(ped));
+                    s_Dragging = true;
+                    Exec<IBeginDragHandler>(s_DragHandler, h => h.OnBeginDrag(ped));
                 }
             }
-            if (ped.dragging) Exec<IDragHandler>(ped.pointerDrag, h => h.OnDrag(ped));
+            if (s_Dragging) Exec<IDragHandler>(s_DragHandler, h => h.OnDrag(ped));
         }
 
         static void Up()
         {
+            if (!s_Held) return;
             var ped = s_Ped;
-            if (!s_Held || ped == null) return;
             s_Held = false; s_Up = true;
             s_GuiType = EventType.MouseUp;
-            ped.delta = Vector2.zero;
-            Exec<IPointerUpHandler>(ped.pointerPress, h => h.OnPointerUp(ped));
-            if (ped.dragging) Exec<IEndDragHandler>(ped.pointerDrag, h => h.OnEndDrag(ped));
+            Exec<IPointerUpHandler>(s_PressHandler, h => h.OnPointerUp(ped));
+            if (s_Dragging) Exec<IEndDragHandler>(s_DragHandler, h => h.OnEndDrag(ped));
             else Exec<IPointerClickHandler>(FindUp<IPointerClickHandler>(s_PressTarget), h => h.OnPointerClick(ped));
-            ped.dragging = false; ped.eligibleForClick = false; ped.pointerDrag = null; ped.pointerPress = null;
+            s_Dragging = false; s_DragHandler = s_PressHandler = null;
         }
 
         static IEnumerable<T> Handlers<T>(GameObject go) =>
@@ -672,7 +564,7 @@ namespace UnityEngine
     /// [SerializeField]) are never null after AddComponent (strings "", arrays empty, serializable classes made).
     static class Serialization
     {
-        internal static bool IsSerialized(FieldInfo f) =>
+        static bool IsSerialized(FieldInfo f) =>
             !f.IsStatic && !f.IsInitOnly && !f.IsLiteral && !f.IsNotSerialized &&
             (f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && IsSerializableType(f.FieldType);
 

@@ -7,24 +7,19 @@ namespace UnityEngine.Events
 {
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
-    public delegate void UnityAction<T0, T1>(T0 arg0, T1 arg1);
 
     [Serializable]
     public abstract class UnityEventBase
     {
-        List<Delegate> m_Calls = new List<Delegate>();
+        readonly List<Delegate> m_Calls = new List<Delegate>();
         protected void Add(Delegate d) { if (d != null) m_Calls.Add(d); }
-        protected void Remove(Delegate d) => m_Calls.RemoveAll(c => c.Equals(d));
         protected Delegate[] Calls => m_Calls.ToArray();
-        public void RemoveAllListeners() => m_Calls.Clear();
-        internal UnityEventBase CloneEvent() { var e = (UnityEventBase)MemberwiseClone(); e.m_Calls = new List<Delegate>(m_Calls); return e; }
     }
 
     [Serializable]
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (UnityAction c in Calls) c(); }
     }
 
@@ -32,15 +27,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Calls) c(arg0); }
-    }
-
-    [Serializable]
-    public class UnityEvent<T0, T1> : UnityEventBase
-    {
-        public void AddListener(UnityAction<T0, T1> call) => Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
-        public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Calls) c(arg0, arg1); }
     }
 }

@@ -1,30 +1,23 @@
-// Part of the stand-in for the Unity engine (UnityEngine): Transform, RectTransform, RectTransformUtility.
+// Part of the stand-in for the Unity engine (UnityEngine): Transform, RectTransform.
 // World position = parent.position + Scale(parent.lossyScale, localPosition); rotations are kept but do not move children.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform m_Parent;
         internal readonly List<Transform> m_Children = new List<Transform>();
         internal Vector3 m_LocalPosition, m_LocalScale = Vector3.one;
         internal Quaternion m_LocalRotation = Quaternion.identity;
         internal Vector3? m_EulerHint;   // the euler angles last set, returned as set (e.g. 720)
-        protected internal Transform() { }
 
-        internal void CopyFrom(Transform o)
-        {
-            m_LocalPosition = o.m_LocalPosition; m_LocalScale = o.m_LocalScale; m_LocalRotation = o.m_LocalRotation; m_EulerHint = o.m_EulerHint;
-            if (this is RectTransform a && o is RectTransform b) { a.sizeDelta = b.sizeDelta; a.pivot = b.pivot; a.anchorMin = b.anchorMin; a.anchorMax = b.anchorMax; }
-        }
         static Vector3 Div(Vector3 v, Vector3 s, Vector3 keep) => new Vector3(s.x == 0 ? keep.x : v.x / s.x, s.y == 0 ? keep.y : v.y / s.y, s.z == 0 ? keep.z : v.z / s.z);
 
         public Vector3 localPosition { get => m_LocalPosition; set => m_LocalPosition = value; }
         public Vector3 localScale { get => m_LocalScale; set => m_LocalScale = value; }
-        public Quaternion localRotation { get => m_LocalRotation; set { m_LocalRotation = value; m_EulerHint = null; } }
+        public Quaternion localRotation { set { m_LocalRotation = value; m_EulerHint = null; } }
         public Vector3 localEulerAngles { get => m_EulerHint ?? m_LocalRotation.eulerAngles; set { m_LocalRotation = Quaternion.Euler(value); m_EulerHint = value; } }
         public Vector3 position
         {
@@ -42,16 +35,9 @@ namespace UnityEngine
             get => m_Parent is null ? localEulerAngles : rotation.eulerAngles;
             set { if (m_Parent is null) localEulerAngles = value; else rotation = Quaternion.Euler(value); }
         }
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 right => rotation * Vector3.right;
-        public void Translate(Vector3 v) => position += v;
-        public void Rotate(Vector3 euler) => localEulerAngles += euler;
-        public Vector3 TransformPoint(Vector3 p) => position + Vector3.Scale(lossyScale, p);
-        public Vector3 InverseTransformPoint(Vector3 p) => Div(p - position, lossyScale, Vector3.zero);
 
         // ---- hierarchy ----
-        public Transform parent { get => m_Parent; set => SetParent(value, true); }
-        public Transform root { get { var t = this; while (t.m_Parent is not null) t = t.m_Parent; return t; } }
+        public Transform parent => m_Parent;
         public int childCount => m_Children.Count;
         public void SetParent(Transform p) => SetParent(p, true);
         /// Moves under p (last sibling), keeping world position, rotation and scale if asked; activity follows.
@@ -71,7 +57,7 @@ namespace UnityEngine
             {
                 position = wp; rotation = wr;
                 m_LocalScale = p is null ? ws : Div(ws, p.lossyScale, m_LocalScale);
-                if (p is null || p.rotation == Quaternion.identity) m_EulerHint = hint;
+                if (p is null || p.rotation.w > 0.999999f) m_EulerHint = hint;   // the parent is not rotated
             }
             if (m_GameObject is not null) Engine.RefreshTree(m_GameObject);
         }
@@ -91,8 +77,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform p) { for (var t = this; t is not null; t = t.m_Parent) if (ReferenceEquals(t, p)) return true; return false; }
-        public int GetSiblingIndex() => m_Parent is null ? 0 : m_Parent.m_Children.IndexOf(this);
         public void SetSiblingIndex(int index)
         {
             if (m_Parent is null) return;
@@ -102,43 +86,16 @@ namespace UnityEngine
         }
         public void SetAsFirstSibling() => SetSiblingIndex(0);
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public IEnumerator GetEnumerator() => m_Children.ToArray().GetEnumerator();
     }
 
-    /// anchoredPosition is the local x/y; rect comes from sizeDelta and pivot.
+    /// anchoredPosition is the local x/y; sizeDelta is kept.
     public class RectTransform : Transform
     {
-        public Vector2 sizeDelta, pivot = new Vector2(0.5f, 0.5f), anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f);
+        public Vector2 sizeDelta;
         public Vector2 anchoredPosition
         {
             get => new Vector2(m_LocalPosition.x, m_LocalPosition.y);
             set => m_LocalPosition = new Vector3(value.x, value.y, m_LocalPosition.z);
-        }
-        public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);
-        public void GetWorldCorners(Vector3[] corners)
-        {
-            var r = rect;
-            corners[0] = TransformPoint(new Vector3(r.xMin, r.yMin)); corners[1] = TransformPoint(new Vector3(r.xMin, r.yMax));
-            corners[2] = TransformPoint(new Vector3(r.xMax, r.yMax)); corners[3] = TransformPoint(new Vector3(r.xMax, r.yMin));
-        }
-    }
-
-    /// With a camera, through its orthographic mapping; without, screen points are world points.
-    public static class RectTransformUtility
-    {
-        public static Vector2 WorldToScreenPoint(Camera cam, Vector3 worldPoint) => cam == null ? (Vector2)worldPoint : (Vector2)cam.WorldToScreenPoint(worldPoint);
-        public static bool ScreenPointToWorldPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector3 worldPoint)
-        {
-            float z = rect != null ? rect.position.z : 0;
-            var w = cam == null ? (Vector3)screenPoint : cam.ScreenToWorldPoint(new Vector3(screenPoint.x, screenPoint.y, z - cam.transform.position.z));
-            worldPoint = new Vector3(w.x, w.y, z);
-            return true;
-        }
-        public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
-        {
-            ScreenPointToWorldPointInRectangle(rect, screenPoint, cam, out var w);
-            localPoint = rect.InverseTransformPoint(w);
-            return true;
         }
     }
 
