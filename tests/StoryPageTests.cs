@@ -102,6 +102,24 @@ public class StoryPageTests
     }
 
     [Fact]
+    public void StandingBlockLayerSwallowsTheSkipPress()
+    {
+        var log = Prepare();
+        Player.Play("StoryPage", new StringReader("wait 1.2"));
+        BlockLayer.Show();
+        Player.Run("click btnSkip");
+        Player.Run("wait 1");
+        Assert.Contains("btnSkip: press swallowed by BlockLayer", log.ToString());
+        Assert.DoesNotContain("sound: story2", log.ToString());
+
+        BlockLayer.Remove();
+        Player.Run("wait 0.1");
+        Player.Run("click btnSkip");
+        Player.Run("wait 1");
+        Assert.Contains("sound: story2", log.ToString());
+    }
+
+    [Fact]
     public void PreloadCompletesWithNothingToLoadOrAMissingFile()
     {
         Prepare();
