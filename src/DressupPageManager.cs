@@ -68,20 +68,6 @@ public class DressupPageManager : GamePageManager
     {
         // Leaves time for the last step's effect (the face mask animation) to play.
         yield return new WaitForSeconds(1.5f);
-
-        if (UnlockManager.instance.GetUnlockMapLevel() < 6)
-        {
-            BasePageManager.sharedData["UnlockedMap"] = 6;
-            UnlockManager.instance.SetMapLevel(6);
-        }
-        UnlockManager.instance.SaveLvCompleteCount();
-
-        AudioManager.Instance.PlaySoundEffect("UI/MagicWand");
-        levelfinishParticle.Play();
-
-        BlockLayer.Show("BlockLayer2");
-        yield return new WaitForSeconds(2f);
-        BlockLayer.Remove();
-        Loading.Create("MapPage");
+        yield return FinishLevel(6);
     }
 }

@@ -37,21 +37,6 @@ public class FoodmakePageManager : GamePageManager
     public IEnumerator ShowLevelComplete()
     {
         yield return new WaitForSeconds(1f);
-
-        // Only raises the unlocked map to 4; a higher saved level is left as it is.
-        if (UnlockManager.instance.GetUnlockMapLevel() < 4)
-        {
-            BasePageManager.sharedData["UnlockedMap"] = 4;
-            UnlockManager.instance.SetMapLevel(4);
-        }
-        UnlockManager.instance.SaveLvCompleteCount();
-
-        AudioManager.Instance.PlaySoundEffect("UI/MagicWand");
-        levelfinishParticle.Play();
-
-        BlockLayer.Show("BlockLayer2");
-        yield return new WaitForSeconds(2f);
-        BlockLayer.Remove();
-        Loading.Create("MapPage");
+        yield return FinishLevel(4);
     }
 }

@@ -113,6 +113,28 @@ public class GamePageManager : BasePageManager
         m_lockListener = null;
     }
 
+    /// <summary>
+    /// The end of a level: the map opens up to mapLevel (a higher saved level is left as it is),
+    /// the finished level is counted, the finish effect plays for 2 s and the map loads.
+    /// </summary>
+    protected IEnumerator FinishLevel(int mapLevel)
+    {
+        if (UnlockManager.instance.GetUnlockMapLevel() < mapLevel)
+        {
+            BasePageManager.sharedData["UnlockedMap"] = mapLevel;
+            UnlockManager.instance.SetMapLevel(mapLevel);
+        }
+        UnlockManager.instance.SaveLvCompleteCount();
+
+        AudioManager.Instance.PlaySoundEffect("UI/MagicWand");
+        levelfinishParticle.Play();
+
+        BlockLayer.Show("BlockLayer2");
+        yield return new WaitForSeconds(2f);
+        BlockLayer.Remove();
+        Loading.Create("MapPage");
+    }
+
     protected override void OnDestroy()
     {
         base.OnDestroy();
