@@ -35,7 +35,7 @@ public static partial class Scenes
         m.page3Anim = Kit.Add<Animator>(m.pages[2], "page3Anim");
         m.page4Anim1 = Kit.Add<Animator>(m.pages[3], "page4Anim1");
         m.page4Anim2 = Kit.Add<Animator>(m.pages[3], "page4Anim2");
-        m.page2 = Kit.Child(m.gameView, "page2").transform;
+        m.page2 = m.pages[1];
         // The caption box sits right of centre, below the screen until ShowPopBox slides it up.
         m.popBox = Kit.UI(canvas, "popBox", 150, -134);
         m.text = Kit.Add<RawImage>(m.popBox, "text", true);
