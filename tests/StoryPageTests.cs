@@ -39,6 +39,7 @@ public class StoryPageTests
         Assert.Equal(Narrations, Sounds(output));
         Assert.EndsWith("scene: MapPage", output.Trim());
         Assert.InRange(Time.time, 20f, 25f);
+        Assert.DoesNotContain("exception:", output);
     }
 
     [Fact]
