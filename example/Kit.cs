@@ -49,12 +49,32 @@ public static class Kit
         return (RectTransform)canvas.transform;
     }
 
+    /// A popup prefab's root with T, its mask and its container (BasePopUp's own fields; Fill leaves them).
+    public static T Popup<T>(string name) where T : BasePopUp
+    {
+        var root = Root(name);
+        root.AddComponent<RectTransform>();
+        var p = root.AddComponent<T>();
+        p.mask = Add<Image>(root.transform, "mask", true);
+        p.container = UI(root.transform, "container");
+        p.animDisables = new Graphic[0];
+        return p;
+    }
+
+    /// A raycast image whose Button click calls onClick.
+    public static Image Button(Transform parent, string name, UnityEngine.Events.UnityAction onClick, float x = 0, float y = 0)
+    {
+        var image = UI(parent, name, x, y).gameObject.AddComponent<Image>();
+        image.gameObject.AddComponent<Button>().onClick.AddListener(onClick);
+        return image;
+    }
+
     /// Fills every empty object field of c (public or [SerializeField]) with a new child named after the
     /// field: UI types (Graphic, RectTransform) under ui, the rest under world; Material fields get a
     /// new material.
     public static void Fill(Component c, Transform world, Transform ui = null)
     {
-        for (var type = c.GetType(); type != typeof(MonoBehaviour) && type != null; type = type.BaseType)
+        for (var type = c.GetType(); type != typeof(MonoBehaviour) && type != typeof(BasePopUp) && type != null; type = type.BaseType)
         {
             foreach (var f in type.GetFields(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
             {

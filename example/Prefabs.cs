@@ -10,6 +10,10 @@ public static partial class Prefabs
     public static readonly Dictionary<string, Func<GameObject>> registry = new Dictionary<string, Func<GameObject>>
     {
         { "BlockLayer2", BlockLayer2 },
+        { "StoryBoardPopup", StoryBoardPopup },
+        { "MakeupChecklistPopup", () => CheckList("MakeupChecklistPopup") },
+        { "SpaCheckListPopup", () => CheckList("SpaCheckListPopup") },
+        { "CleanupCheckListPopup", () => CheckList("CleanupCheckListPopup") },
     };
 
     /// A full-screen raycast image that takes every press while it stands.

@@ -4,7 +4,9 @@ using UnityEngine.Events;
 
 /// <summary>
 /// A tool that reacts to being dragged over its target zones: onHover fires every frame the dragged
-/// target is over one of them (currentCollider says which), onHoverOut once when it leaves.
+/// target is over one of them (currentCollider says which), onHoverOut once when it leaves. It hears
+/// its hovers from its drager's frame, so, like Unity's trigger messages, they go on while the tool
+/// is disabled.
 /// </summary>
 public class CollisionTriggerTool : BaseTool
 {
@@ -26,7 +28,17 @@ public class CollisionTriggerTool : BaseTool
         onHover.Invoke(this);
     }
 
-    void Update()
+    protected override void Start()
+    {
+        base.Start();
+        if (drager)
+        {
+            drager.OnFrameAction -= CheckHover;
+            drager.OnFrameAction += CheckHover;
+        }
+    }
+
+    void CheckHover(UGUIDrag d)
     {
         Collider2D hit = null;
         if (drager && drager.isDragging && drager.canDrag && drager.dragTarget && targetColliders != null)

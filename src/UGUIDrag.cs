@@ -17,6 +17,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     public Action<UGUIDrag, PointerEventData> OnBeginDragAction;
     public Action<UGUIDrag, PointerEventData> OnEndDragAction;
     public Action<UGUIDrag> OnTweenOverAction;
+    public Action<UGUIDrag> OnFrameAction;
 
     Vector3 m_startPos;
     Vector3 m_offset;
@@ -27,6 +28,12 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     {
         if (!dragTarget)
             dragTarget = transform;
+    }
+
+    void Update()
+    {
+        if (OnFrameAction != null)
+            OnFrameAction(this);
     }
 
     public void OnBeginDrag(PointerEventData eventData)
