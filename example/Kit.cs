@@ -69,6 +69,51 @@ public static class Kit
         return image;
     }
 
+    /// A drop zone: a world box collider (UI units under the canvas), with its points as children.
+    public static BoxCollider2D Zone(Transform parent, string name, float x, float y, float w, float h, params Vector2[] points)
+    {
+        var zone = Add<BoxCollider2D>(parent, name, parent is RectTransform);
+        zone.transform.localPosition = new Vector3(x, y);
+        zone.size = new Vector2(w, h);
+        for (int i = 0; i < points.Length; i++)
+            Child(zone.transform, "point" + i).transform.localPosition = points[i];
+        return zone;
+    }
+
+    /// A dragged UI tool (image, UGUIDrag, tool T) whose drag start and end call begin and end.
+    public static T Tool<T>(Transform parent, string name, float x, float y, Action begin = null, Action end = null) where T : BaseTool
+    {
+        var image = UI(parent, name, x, y).gameObject.AddComponent<Image>();
+        var drag = image.gameObject.AddComponent<UGUIDrag>();
+        if (begin != null)
+            drag.OnBeginDragAction += (d, e) => begin();
+        if (end != null)
+            drag.OnEndDragAction += (d, e) => end();
+        var tool = image.gameObject.AddComponent<T>();
+        tool.drager = drag;
+        return tool;
+    }
+
+    /// A CollisionTriggerTool over the given zones whose hover calls onHover.
+    public static CollisionTriggerTool Trigger(Transform parent, string name, float x, float y, UnityEngine.Events.UnityAction<CollisionTriggerTool> onHover, params Collider2D[] zones)
+    {
+        var tool = Tool<CollisionTriggerTool>(parent, name, x, y);
+        tool.targetColliders = zones;
+        tool.onHover.AddListener(onHover);
+        return tool;
+    }
+
+    /// A talk UI (inactive): left and right bubbles with text and image, and a next button (btnNext).
+    public static TalkUIController Talk(Transform parent)
+    {
+        var talk = Add<TalkUIController>(parent, "talkUI", true);
+        talk.btnNext = Button(talk.transform, "btnNext", talk.OnClickNext, 250, -400).gameObject;
+        talk.btnNext.SetActive(false);
+        Fill(talk, talk.transform, talk.transform);
+        talk.gameObject.SetActive(false);
+        return talk;
+    }
+
     /// Fills every empty object field of c (public or [SerializeField]) with a new child named after the
     /// field: UI types (Graphic, RectTransform) under ui, the rest under world; Material fields get a
     /// new material.

@@ -123,14 +123,16 @@ public static class Player
         Vector2 from;
         if (!Press(name, out from))
             return;
-        Vector2 to = ScreenPoint(target);
+        // The pointer follows the target while it moves (a view zooming in), as a player's finger would.
         const int moves = 8;
         for (int i = 1; i <= moves; i++)
         {
-            Engine.PointerMove(Vector2.Lerp(from, to, i / (float)moves));
+            Engine.PointerMove(Vector2.Lerp(from, ScreenPoint(target), i / (float)moves));
             Engine.Step();
         }
-        Engine.Run(hold);
+        for (float end = Time.time + hold - 0.001f; Time.time < end && !Engine.quit; Engine.Step())
+            if (target && ScreenPoint(target) != (Vector2)Input.mousePosition)
+                Engine.PointerMove(ScreenPoint(target));
         Engine.PointerUp();
         Engine.Step();
     }

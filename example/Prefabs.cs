@@ -11,6 +11,10 @@ public static partial class Prefabs
     {
         { "BlockLayer2", BlockLayer2 },
         { "StoryBoardPopup", StoryBoardPopup },
+        { "WaterPopup", WaterPopup },
+        { "HiddBagPopup", HiddBagPopup },
+        { "HairToolPopup", HairToolPopup },
+        { "MakeupFacemaskPopup", MakeupFacemaskPopup },
         { "MakeupChecklistPopup", () => CheckList("MakeupChecklistPopup") },
         { "SpaCheckListPopup", () => CheckList("SpaCheckListPopup") },
         { "CleanupCheckListPopup", () => CheckList("CleanupCheckListPopup") },

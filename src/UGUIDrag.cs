@@ -72,12 +72,13 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
 
     public void OnEndDrag(PointerEventData eventData)
     {
-        if (!isDragging)
-            return;
+        // The end is heard even when a tool already ended the drag (BackPosition); only a drag still
+        // under way flies back.
+        bool wasDragging = isDragging;
         StopDragging();
         if (OnEndDragAction != null)
             OnEndDragAction(this, eventData);
-        if (canDrag)
+        if (wasDragging && canDrag)
             BackPosition();
     }
 
