@@ -10,6 +10,7 @@ public static partial class Prefabs
     public static readonly Dictionary<string, Func<GameObject>> registry = new Dictionary<string, Func<GameObject>>
     {
         { "BlockLayer2", BlockLayer2 },
+        { "IapPopUp", IapPopUp },
         { "StoryBoardPopup", StoryBoardPopup },
         { "WaterPopup", WaterPopup },
         { "HiddBagPopup", HiddBagPopup },

@@ -29,6 +29,8 @@ public class MakeupUIController : MonoBehaviour
 
     public void UnlockToolsAndDecoras()
     {
+        UnlockToolIcons(blusherIcons);
+        UnlockToolIcons(clothIcons);
     }
 
     private void UnlockToolIcons(Transform icons)
