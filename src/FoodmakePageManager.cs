@@ -23,6 +23,7 @@ public class FoodmakePageManager : GamePageManager
 
     protected override void OnLoadingRemoved()
     {
+        ShowSceneLock("Level3", () => {
         // Input stays blocked until the view has preloaded.
         BlockLayer.Show("BlockLayer2");
         viewController.gameObject.SetActive(true);
@@ -32,6 +33,7 @@ public class FoodmakePageManager : GamePageManager
             BasePopUp.Show<JuicePopup>("JuicePopup");
         };
         viewController.StartPreLoad();
+        });
     }
 
     public IEnumerator ShowLevelComplete()
