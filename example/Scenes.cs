@@ -11,6 +11,7 @@ public static partial class Scenes
     {
         { "StoryPage", StoryPage },
         { "MakeupPage", MakeupPage },
+        { "FoodmakePage", FoodmakePage },
     };
 
     static void StoryPage()
