@@ -23,16 +23,17 @@ public class FoodmakePageManager : GamePageManager
 
     protected override void OnLoadingRemoved()
     {
-        ShowSceneLock("Level3", () => {
-        // Input stays blocked until the view has preloaded.
-        BlockLayer.Show("BlockLayer2");
-        viewController.gameObject.SetActive(true);
-        viewController.OnPreloaded += () =>
+        ShowSceneLock("Level3", () =>
         {
-            BlockLayer.Remove();
-            BasePopUp.Show<JuicePopup>("JuicePopup");
-        };
-        viewController.StartPreLoad();
+            // Input stays blocked until the view has preloaded.
+            BlockLayer.Show("BlockLayer2");
+            viewController.gameObject.SetActive(true);
+            viewController.OnPreloaded += () =>
+            {
+                BlockLayer.Remove();
+                BasePopUp.Show<JuicePopup>("JuicePopup");
+            };
+            viewController.StartPreLoad();
         });
     }
 
