@@ -103,15 +103,22 @@ public static class Kit
         return tool;
     }
 
-    /// A talk UI (inactive): left and right bubbles with text and image, and a next button (btnNext).
+    /// A talk UI (inactive): left and right bubbles (each a text and an image inside it) and the next button.
     public static TalkUIController Talk(Transform parent)
     {
-        var talk = Add<TalkUIController>(parent, "talkUI", true);
-        talk.btnNext = Button(talk.transform, "btnNext", talk.OnClickNext, 250, -400).gameObject;
-        talk.btnNext.SetActive(false);
-        Fill(talk, talk.transform, talk.transform);
-        talk.gameObject.SetActive(false);
-        return talk;
+        var t = Add<TalkUIController>(parent, "talkUI", true);
+        t.left = UI(t.transform, "left", -150, -300).gameObject;
+        t.leftText = Add<Text>(t.left.transform, "leftText", true);
+        t.leftImage = Add<RawImage>(t.left.transform, "leftImage", true);
+        t.right = UI(t.transform, "right", 150, -300).gameObject;
+        t.rightText = Add<Text>(t.right.transform, "rightText", true);
+        t.rightImage = Add<RawImage>(t.right.transform, "rightImage", true);
+        t.btnNext = Button(t.transform, "btnNext", t.OnClickNext, 300, -450).gameObject;
+        t.left.SetActive(false);
+        t.right.SetActive(false);
+        t.btnNext.SetActive(false);
+        t.gameObject.SetActive(false);
+        return t;
     }
 
     /// Fills every empty object field of c (public or [SerializeField]) with a new child named after the

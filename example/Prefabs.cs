@@ -20,6 +20,7 @@ public static partial class Prefabs
         { "SpaCheckListPopup", () => CheckList("SpaCheckListPopup") },
         { "CleanupCheckListPopup", () => CheckList("CleanupCheckListPopup") },
         { "JuicePopup", JuicePopup },
+        { "PhonePopup", PhonePopup },
     };
 
     /// A full-screen raycast image that takes every press while it stands.

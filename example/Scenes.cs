@@ -12,6 +12,7 @@ public static partial class Scenes
         { "StoryPage", StoryPage },
         { "MakeupPage", MakeupPage },
         { "FoodmakePage", FoodmakePage },
+        { "SpaPage", SpaPage },
     };
 
     static void StoryPage()
