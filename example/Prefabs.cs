@@ -14,6 +14,7 @@ public static partial class Prefabs
         { "MakeupChecklistPopup", () => CheckList("MakeupChecklistPopup") },
         { "SpaCheckListPopup", () => CheckList("SpaCheckListPopup") },
         { "CleanupCheckListPopup", () => CheckList("CleanupCheckListPopup") },
+        { "LetterPopup", LetterPopup },
     };
 
     /// A full-screen raycast image that takes every press while it stands.

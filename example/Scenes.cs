@@ -10,6 +10,7 @@ public static partial class Scenes
     public static readonly Dictionary<string, Action> registry = new Dictionary<string, Action>
     {
         { "StoryPage", StoryPage },
+        { "CleanPage", CleanPage },
     };
 
     static void StoryPage()
