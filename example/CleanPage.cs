@@ -100,6 +100,7 @@ public static partial class Scenes
         slide.m_dragMoveDamp = 0.2f;
 
         m.photoViewController = Kit.Add<PhotoViewController>(root.transform, "photoView");
+        Kit.Fill(m.photoViewController, m.photoViewController.transform);
         m.photoViewController.gameObject.SetActive(false);
 
         var ui = m.uiController = Kit.Add<CleanPageUIController>(canvas, "uiController", true);
