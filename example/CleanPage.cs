@@ -79,9 +79,10 @@ public static partial class Scenes
         rub.onHoverOut.AddListener(v.OnHoverDirtyOut);
         v.too1Anim = Kit.Add<Animator>(tool1.transform, "too1Anim", true);
         v.too1Anim.enabled = false;
-        Kit.Fill(v, v.transform);
+        // One hand hint for the steps; the first sheet tap puts it away (handRorateTip).
+        v.handTip = v.handRorateTip = Kit.Child(v.transform, "handTip").transform;
         v.handTip.gameObject.SetActive(false);
-        v.handRorateTip.gameObject.SetActive(false);
+        Kit.Fill(v, v.transform);
 
         var story = m.storyController = Kit.Add<CleanStoryController>(room, "storyView");
         story.transform.localPosition = new Vector3(-3.4f, 0);
@@ -121,7 +122,6 @@ public static partial class Prefabs
     static GameObject LetterPopup()
     {
         var p = Kit.Popup<LetterPopupcontoller>("LetterPopup");
-        Kit.Add<RawImage>(p.container, "letter", true);
         Kit.Button(p.container, "btnClose", p.Close, 250, 300);
         return p.gameObject;
     }
