@@ -21,6 +21,7 @@ public static partial class Prefabs
         { "CleanupCheckListPopup", () => CheckList("CleanupCheckListPopup") },
         { "JuicePopup", JuicePopup },
         { "PhonePopup", PhonePopup },
+        { "LetterPopup", LetterPopup },
     };
 
     /// A full-screen raycast image that takes every press while it stands.

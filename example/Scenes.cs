@@ -13,6 +13,7 @@ public static partial class Scenes
         { "MakeupPage", MakeupPage },
         { "FoodmakePage", FoodmakePage },
         { "SpaPage", SpaPage },
+        { "CleanPage", CleanPage },
     };
 
     static void StoryPage()
