@@ -179,7 +179,7 @@ public static class Player
 
     static string Name(UnityEngine.Object o)
     {
-        return o == null ? "none" : o.name;
+        return o == null ? "none" : o is Sprite s && s.name == "" ? s.texture.name : o.name;
     }
 
     static string F(float v)

@@ -14,6 +14,8 @@ public static partial class Prefabs
         { "MakeupChecklistPopup", () => CheckList("MakeupChecklistPopup") },
         { "SpaCheckListPopup", () => CheckList("SpaCheckListPopup") },
         { "CleanupCheckListPopup", () => CheckList("CleanupCheckListPopup") },
+        { "MakeupEyePopup", MakeupEyePopup },
+        { "MakeupMouthPopup", MakeupMouthPopup },
     };
 
     /// A full-screen raycast image that takes every press while it stands.

@@ -10,6 +10,7 @@ public static partial class Scenes
     public static readonly Dictionary<string, Action> registry = new Dictionary<string, Action>
     {
         { "StoryPage", StoryPage },
+        { "DressupPage", DressupPage },
     };
 
     static void StoryPage()

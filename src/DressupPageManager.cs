@@ -24,6 +24,11 @@ public class DressupPageManager : GamePageManager
 
     protected override void OnLoadingRemoved()
     {
+        ShowSceneLock("Level5", ShowGameView);
+    }
+
+    void ShowGameView()
+    {
         // Input stays blocked until the game view finishes preloading.
         BlockLayer.Show("BlockLayer2");
         gameViewController.gameObject.SetActive(true);
