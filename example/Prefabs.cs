@@ -22,6 +22,8 @@ public static partial class Prefabs
         { "JuicePopup", JuicePopup },
         { "PhonePopup", PhonePopup },
         { "LetterPopup", LetterPopup },
+        { "MakeupEyePopup", MakeupEyePopup },
+        { "MakeupMouthPopup", MakeupMouthPopup },
     };
 
     /// A full-screen raycast image that takes every press while it stands.

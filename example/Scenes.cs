@@ -14,6 +14,7 @@ public static partial class Scenes
         { "FoodmakePage", FoodmakePage },
         { "SpaPage", SpaPage },
         { "CleanPage", CleanPage },
+        { "DressupPage", DressupPage },
     };
 
     static void StoryPage()
