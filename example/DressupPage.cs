@@ -45,10 +45,10 @@ public static partial class Scenes
         var left = Kit.UI(canvas, "left", -384);
         ui.firstBar = Kit.UI(left, "firstBar", -90);
         Kit.UI(ui.firstBar, "barBg");
-        var comb = Tool<CollisionTriggerTool>(ui.firstBar, "comb", 0);
+        var comb = BarTool<CollisionTriggerTool>(ui.firstBar, "comb", 0);
         comb.targetColliders = new Collider2D[] { Zone(bella, "hairZone", 0.27f, 3.4f, 2f, 1.2f, false) };
         comb.onHover.AddListener(view.OnHoverHair);
-        var light = Tool<ScribbleTool>(ui.firstBar, "hairLight", 1);
+        var light = BarTool<ScribbleTool>(ui.firstBar, "hairLight", 1);
         light.painterCanvas = view.hair;
         light.onComplete.AddListener(view.OnHairLightComplete);
         ZoneTool(ui.firstBar, "eyeTool", 2, Zone(bella, "eyeZone", 0.27f, 2.9f, 1.6f, 0.5f, true), view.OnHoverEyeshadowZone);
@@ -81,19 +81,14 @@ public static partial class Scenes
     }
 
     /// A tool icon of the first bar (child index + 1, after the bar's background) that drags itself.
-    static T Tool<T>(RectTransform bar, string name, int index) where T : BaseTool
+    static T BarTool<T>(RectTransform bar, string name, int index) where T : BaseTool
     {
-        var image = Kit.Add<Image>(bar, name, true);
-        ((RectTransform)image.transform).anchoredPosition = new Vector2(0, 450 - 130 * index);
-        image.gameObject.AddComponent<UGUIDrag>();
-        return image.gameObject.AddComponent<T>();
+        return Kit.Tool<T>(bar, name, 0, 450 - 130 * index);
     }
 
-    static void ZoneTool(RectTransform bar, string name, int index, Collider2D zone, UnityEngine.Events.UnityAction<CollisionTriggerTool> onHover)
+    static CollisionTriggerTool ZoneTool(RectTransform bar, string name, int index, Collider2D zone, UnityEngine.Events.UnityAction<CollisionTriggerTool> onHover)
     {
-        var tool = Tool<CollisionTriggerTool>(bar, name, index);
-        tool.targetColliders = new[] { zone };
-        tool.onHover.AddListener(onHover);
+        return Kit.Trigger(bar, name, 0, 450 - 130 * index, onHover, zone);
     }
 
     /// A parked, inactive second bar of three icon buttons icon_0..icon_2, each passing itself.
@@ -105,6 +100,8 @@ public static partial class Scenes
         {
             GameObject icon = null;
             icon = Kit.Button(bar, "icon_" + i, () => onClick(icon), 0, 200 - 200 * i).gameObject;
+            if (i == 2)
+                icon.AddComponent<ToolIconButton>().lockIcon = Kit.Lock(icon.transform);
         }
         bar.gameObject.SetActive(false);
         return bar;
@@ -173,6 +170,8 @@ public static partial class Prefabs
         {
             GameObject go = null;
             go = Kit.Button(bar, icon + i, () => onClick(go), -200 + 200 * i).gameObject;
+            if (i == 2)
+                go.AddComponent<ToolIconButton>().lockIcon = Kit.Lock(go.transform);
         }
         return bar;
     }

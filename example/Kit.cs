@@ -103,6 +103,12 @@ public static class Kit
         return tool;
     }
 
+    /// A lock (NAMELock, showing) on a tool or icon whose content is still to be bought.
+    public static GameObject Lock(Component owner)
+    {
+        return UI(owner.transform, owner.name + "Lock").gameObject;
+    }
+
     /// A talk UI (inactive): left and right bubbles (each a text and an image inside it) and the next button.
     public static TalkUIController Talk(Transform parent)
     {

@@ -176,6 +176,8 @@ public static class Player
             foreach (var f in c.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
                 if (f.FieldType == typeof(bool) || f.FieldType == typeof(int) || f.FieldType == typeof(float) || f.FieldType == typeof(string))
                     s.Append(" " + f.Name + "=" + Convert.ToString(f.GetValue(c), CultureInfo.InvariantCulture));
+        if (c is BaseTool || c is ToolIconButton)
+            s.Append(" isLocked=" + (c is BaseTool tool ? tool.isLocked : ((ToolIconButton)c).isLocked));
         return s.ToString();
     }
 

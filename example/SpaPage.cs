@@ -59,6 +59,7 @@ public static partial class Scenes
         t6.painterCanvas = v.makeupDirty;
         t6.onBegin.AddListener(v.OnTool6Begin);
         t6.onComplete.AddListener(v.OnTool6Complete);
+        t6.lockIcon = Kit.Lock(t6);
         // The phone waits greyed, its drag off, until Tool7CanUse; taken to the ear, it takes no press
         // while its call runs.
         var t7 = Tool<CollisionTriggerTool>(ui.firstBar, "tool7", -150, v.OnHoverPhone, phoneZone);

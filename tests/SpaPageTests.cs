@@ -7,11 +7,11 @@ using Xunit;
 
 public class SpaPageTests
 {
-    // Foam and rinse, comb, four drops then the clothes, the dirty edges, the scribble clean.
+    // Foam and rinse, comb, four drops then the clothes, the dirty edges (the scribble clean is locked unpaid).
     const string Steps = "drag Tool1 faceDiry 0.5\nwait 1\ndrag Tool2 faceDiry 0.5\nwait 1\ndrag Tool3 hair 3.2\nwait 1\n" +
         "drag Tool4 water1 3.2\nwait 0.5\ndrag Tool4 water2 3.2\nwait 0.5\ndrag Tool4 water3 3.2\nwait 0.5\n" +
         "drag Tool4 water4 3.2\nwait 1\ndrag Tool5 serena 0.5\nwait 1\ndrag edgeTool dirtyEdge1 6.6\nwait 1\n" +
-        "drag edgeTool dirtyEdge2 6.6\nwait 1\ndrag Tool6 faceDiry 0.5\nwait 1\n";
+        "drag edgeTool dirtyEdge2 6.6\nwait 1\n";
     const string Call = "drag tool7 phoneZone 0.3\nwait 3\nclick btnGet\nwait 1\n";
     static readonly string SixLines = string.Concat(Enumerable.Repeat("click btnNext\nwait 1\n", 6));
 
