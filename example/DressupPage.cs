@@ -72,12 +72,8 @@ public static partial class Scenes
     /// A zone on bella; a touring zone has four child points the tool visits.
     static BoxCollider2D Zone(Transform bella, string name, float x, float y, float w, float h, bool points)
     {
-        var zone = Kit.Add<BoxCollider2D>(bella, name);
-        At(zone, x, y);
-        zone.size = new Vector2(w, h);
-        for (int i = 0; points && i < 4; i++)
-            Kit.Child(zone.transform, "point" + i).transform.localPosition = new Vector3((i == 0 || i == 3 ? -w : w) / 4, (i < 2 ? h : -h) / 4, 0);
-        return zone;
+        return Kit.Zone(bella, name, x, y, w, h, points ? new[] { new Vector2(-w / 4, h / 4), new Vector2(w / 4, h / 4),
+            new Vector2(w / 4, -h / 4), new Vector2(-w / 4, -h / 4) } : new Vector2[0]);
     }
 
     /// A tool icon of the first bar (child index + 1, after the bar's background) that drags itself.
