@@ -87,7 +87,7 @@ public static partial class Scenes
         return Kit.Trigger(bar, name, 0, 450 - 130 * index, onHover, zone);
     }
 
-    /// A parked, inactive second bar of three icon buttons icon_0..icon_2, each passing itself.
+    /// A parked, inactive second bar of three icon buttons icon_0..icon_2, each passing itself; icon_2 is locked.
     static RectTransform Icons(Transform parent, string name, System.Action<GameObject> onClick)
     {
         var bar = Kit.UI(parent, name, 2000, 2000);
@@ -95,9 +95,9 @@ public static partial class Scenes
         for (int i = 0; i < 3; i++)
         {
             GameObject icon = null;
-            icon = Kit.Button(bar, "icon_" + i, () => onClick(icon), 0, 200 - 200 * i).gameObject;
+            icon = Kit.Button<ToolIconButton>(bar, "icon_" + i, () => onClick(icon), 0, 200 - 200 * i).gameObject;
             if (i == 2)
-                icon.AddComponent<ToolIconButton>().lockIcon = Kit.Lock(icon.transform);
+                icon.GetComponent<ToolIconButton>().lockIcon = Kit.Lock(icon.transform);
         }
         bar.gameObject.SetActive(false);
         return bar;
@@ -165,9 +165,9 @@ public static partial class Prefabs
         for (int i = 0; icon != null && i < 3; i++)
         {
             GameObject go = null;
-            go = Kit.Button(bar, icon + i, () => onClick(go), -200 + 200 * i).gameObject;
+            go = Kit.Button<ToolIconButton>(bar, icon + i, () => onClick(go), -200 + 200 * i).gameObject;
             if (i == 2)
-                go.AddComponent<ToolIconButton>().lockIcon = Kit.Lock(go.transform);
+                go.GetComponent<ToolIconButton>().lockIcon = Kit.Lock(go.transform);
         }
         return bar;
     }

@@ -61,11 +61,16 @@ public static class Kit
         return p;
     }
 
-    /// A raycast image whose Button click calls onClick.
+    /// A raycast image whose Button (or button of type T) click calls onClick.
     public static Image Button(Transform parent, string name, UnityEngine.Events.UnityAction onClick, float x = 0, float y = 0)
     {
+        return Button<Button>(parent, name, onClick, x, y);
+    }
+
+    public static Image Button<T>(Transform parent, string name, UnityEngine.Events.UnityAction onClick, float x = 0, float y = 0) where T : Button
+    {
         var image = UI(parent, name, x, y).gameObject.AddComponent<Image>();
-        image.gameObject.AddComponent<Button>().onClick.AddListener(onClick);
+        image.gameObject.AddComponent<T>().onClick.AddListener(onClick);
         return image;
     }
 

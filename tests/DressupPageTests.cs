@@ -34,11 +34,11 @@ public class DressupPageTests
         var log = Start("drag comb hairZone 7.2\nwait 1\nclick hairColor2\ndrag hairLight hair 0.5\nwait 1\n" +
             OpenEye + "click shadow_1\ndrag eyeshadowPaint eyeshadowPaint 0.3\nclick eyelash_0\nclick sticker_1\nclick deco_0\n" + Close +
             "drag blusherTool blusherZone 2\nwait 1.5\nclick icon_1\nwait 0.5\nshow blusher\n" +
-            OpenMouth + "click color_2\nwait 0.3\ndrag templisptickPaint templisptickPaint 0.3\n" + Close +
-            "drag clothTool clothZone 0.3\nwait 1.5\nclick icon_2\nwait 0.5\nshow cloth\ndrag faceMaskTool faceZone 0.3\nwait 5");
+            OpenMouth + "click color_1\nwait 0.3\ndrag templisptickPaint templisptickPaint 0.3\n" + Close +
+            "drag clothTool clothZone 0.3\nwait 1.5\nclick icon_1\nwait 0.5\nshow cloth\ndrag faceMaskTool faceZone 0.3\nwait 5");
         var output = log.ToString();
         Assert.Contains("sprite=Level5/blusher/2.png", output);
-        Assert.Contains("sprite=Level5/cloth/3.png", output);
+        Assert.Contains("sprite=Level5/cloth/2.png", output);
         Assert.DoesNotContain("exception:", output);
         Assert.EndsWith("scene: MapPage", output.Trim());
         Assert.Equal(6, UnlockManager.instance.GetUnlockMapLevel());

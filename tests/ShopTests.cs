@@ -54,15 +54,18 @@ public class ShopTests
     }
 
     [Fact]
-    public void LipstickPaintingIsIgnoredWhileTheShopIsOpen()
+    public void LockedColourOpensTheShopAndPaintingIsIgnoredWhileItIsOpen()
     {
         StoryPageTests.Prepare();
         UnlockManager.instance.SetMapLevel(5);
         Player.Play("DressupPage", new StringReader("wait 3\ndrag mouthTool mouthZone 2\nwait 2.5\nclick btnLipstick\nwait 1.2"));
         var lips = Object.FindObjectOfType<MakeupLisptickPopupController>();
+        var texture = lips.lisptickPaint.sourceTexture;
         Assert.True(Locked("color_2Lock"));
-        BasePopUp.Show<IapPopUp>("IapPopUp");
+        Player.Run("click color_2");
         Player.Run("wait 2");
+        Assert.NotNull(IapPopUp.Instance);
+        Assert.Same(texture, lips.lisptickPaint.sourceTexture);
         Player.Run("drag templisptickPaint templisptickPaint 0.3");
         Assert.Equal(0f, lips.lisptickPaint.coverage);
 
@@ -77,6 +80,9 @@ public class ShopTests
         }
         Player.Run("wait 3");
         Assert.False(Locked("color_2Lock"));
+        Player.Run("click color_2");
+        Player.Run("wait 0.5");
+        Assert.NotSame(texture, lips.lisptickPaint.sourceTexture);
         Player.Run("drag templisptickPaint templisptickPaint 0.3");
         Assert.True(lips.lisptickPaint.coverage > 0);
     }

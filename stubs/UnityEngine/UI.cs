@@ -45,6 +45,6 @@ namespace UnityEngine.UI
         public ButtonClickedEvent onClick { get; } = new ButtonClickedEvent();
         public void OnPointerDown(PointerEventData eventData) { }
         public void OnPointerUp(PointerEventData eventData) { }
-        public void OnPointerClick(PointerEventData eventData) => onClick.Invoke();
+        public virtual void OnPointerClick(PointerEventData eventData) => onClick.Invoke();
     }
 }
