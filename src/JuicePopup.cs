@@ -725,7 +725,7 @@ public class JuicePopup : BasePopUp
         yield return new WaitForSeconds(1.5f);
 
         cup.DOScale(1.2f, 1);
-        cup.DOLocalMoveY(cup.position.y - 100, 1);
+        cup.DOLocalMoveY(cup.localPosition.y - 100, 1);
 
         yield return new WaitForSeconds(0.5f);
 

@@ -45,6 +45,16 @@ public class FoodmakePageTests
     }
 
     [Fact]
+    public void StrawInTheCupDropsTheCupOneHundredUnits()
+    {
+        Open(Freeze + Fruits + "drag IceBox machine\nwait 3.5\ndrag bowl machine\nwait 2\nclick machineBtn\nwait 3.5\ndrag machine cup\nwait 5");
+        var cup = Get<Transform>("cup");
+        var y = cup.localPosition.y;
+        Run("drag straw cup\nwait 3");
+        Assert.Equal(y - 100, cup.localPosition.y, 1);
+    }
+
+    [Fact]
     public void MachineIgnoresTheIceBoxUntilTheFreezingEnds()
     {
         var log = Open("wait 3\ndrag kettle IceBox\nwait 5.5");
