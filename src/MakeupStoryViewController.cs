@@ -94,7 +94,7 @@ public class MakeupStoryViewController : BaseView
             talkUIController.ShowRight(m_talkPath, m_talkVoPath ,false);
         }
         talkUIController.ShowNextBtn();
-        talkUIController.onNext += () =>
+        talkUIController.onNext = () =>
         {
             talkUIController.StopSound();
             talkUIController.Hide();

@@ -77,7 +77,7 @@ public class PhonePopupController : BasePopUp
 		// ends the dialogue.
 		m_index++;
 		talkUIController.ShowNextBtn();
-		talkUIController.onNext += () =>
+		talkUIController.onNext = () =>
 		{
 			talkUIController.StopSound();
 			talkUIController.Hide();

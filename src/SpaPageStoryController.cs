@@ -34,9 +34,8 @@ public class SpaPageStoryController : BaseView {
         talkUIController.gameObject.SetActive(true);
         talkUIController.ShowRight("Level5/Dialog/n_1.png", "nate/regina will go to you");
         talkUIController.ShowNextBtn();
-        // The handler is added with += and never removed, so later steps stack handlers on the
-        // same onNext; ShowAnim4 replaces them all with a plain assignment.
-        talkUIController.onNext += () => {
+        // Each step assigns its own handler, so Next runs only the current step's.
+        talkUIController.onNext = () => {
             talkUIController.StopSound();
             talkUIController.Hide();
             talkUIController.btnNext.gameObject.SetActive(false);
@@ -56,7 +55,7 @@ public class SpaPageStoryController : BaseView {
         talkUIController.gameObject.SetActive(true);
         talkUIController.ShowRight("Level5/Dialog/n_2.png", "nate/not intend to involve");
         talkUIController.ShowNextBtn();
-        talkUIController.onNext += () => {
+        talkUIController.onNext = () => {
             talkUIController.StopSound();
             talkUIController.Hide();
             talkUIController.btnNext.gameObject.SetActive(false);
@@ -74,7 +73,7 @@ public class SpaPageStoryController : BaseView {
         talkUIController.gameObject.SetActive(true);
         talkUIController.ShowLeft("Level5/Dialog/s_1.png", "Serena/don't say this any more");
         talkUIController.ShowNextBtn();
-        talkUIController.onNext += () => {
+        talkUIController.onNext = () => {
             talkUIController.StopSound();
             talkUIController.Hide();
             talkUIController.btnNext.gameObject.SetActive(false);
@@ -91,8 +90,7 @@ public class SpaPageStoryController : BaseView {
         talkUIController.gameObject.SetActive(true);
         talkUIController.ShowLeft("Level5/Dialog/s_2.png", "Serena/my life not peace");
         talkUIController.ShowNextBtn();
-        // Plain assignment drops every handler stacked by the earlier steps, so Next here only
-        // finishes the scene.
+        // Next here only finishes the scene.
         talkUIController.onNext = () => {
             // The anchor offset component is disabled first so it does not pull Serena back while
             // she slides to x = -7.3.
