@@ -31,6 +31,7 @@ public class CleanPageUIController : MonoBehaviour
 
 	public void HideHandTip(){
 		m_HandTipQue.Kill ();
+		handTip.DOKill ();
 		handTip.gameObject.SetActive (false);
 	}
 

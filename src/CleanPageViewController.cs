@@ -279,6 +279,10 @@ public class CleanPageViewController : BaseView
 			drape2.GetComponent<BoxCollider2D> ().enabled = true;
 			drape3.GetComponent<BoxCollider2D> ().enabled = true;
 			drape4.GetComponent<BoxCollider2D> ().enabled = true;
+			if (handTip) {
+				handTip.DOKill ();
+				handTip.gameObject.SetActive (false);
+			}
 			foreach(Transform t in handTips)
 				t.gameObject.SetActive(true);
 			break;
