@@ -469,8 +469,6 @@ public class DressupGameViewController : BaseView
 
 	/// <summary>
 	/// The sequence has no tweens, so OnComplete runs almost at once and only sends the tool home.
-	/// m_doAnimation stays true here, so later ZoomIn calls do nothing until another zone clears
-	/// it.
 	/// </summary>
 	public void OnHoverClothZone(CollisionTriggerTool tool)
 	{
@@ -491,6 +489,7 @@ public class DressupGameViewController : BaseView
 			tool.drager.BackPosition();
 			tool.SetDragEnable(true);
 			tool.enabled = true;
+			m_doAnimation = false;
 
 		});
 	}
