@@ -99,7 +99,7 @@ public class StoryPageManager : GamePageManager
         btnSkip.gameObject.SetActive(true);
         // Kills any earlier scale tween so a half-finished show cannot overwrite the reset to zero
         // scale below.
-        btnSkip.DOKill(false);
+        btnSkip.transform.DOKill(false);
         // Clicks are blocked until the pop-in finishes, so the button cannot be hit while it is
         // still growing.
         btnSkip.raycastTarget = false;
@@ -112,7 +112,7 @@ public class StoryPageManager : GamePageManager
 
     void HideSkipAndText()
     {
-        btnSkip.DOKill(false);
+        btnSkip.transform.DOKill(false);
         btnSkip.transform.localScale = Vector3.zero;
         btnSkip.gameObject.SetActive(false);
 
@@ -208,6 +208,8 @@ public class StoryPageManager : GamePageManager
     {
         // Blocks repeat clicks. The next ShowSkip turns clicks back on.
         btnSkip.raycastTarget = false;
+        // Stops the page's timer now, so it cannot change the page that Skip reads.
+        StopAllCoroutines();
         HidePopBox();
         // The 0.6 s delay gives the 0.5 s box slide time to finish before the page changes.
         Invoke("Skip", 0.6f);
@@ -258,8 +260,8 @@ public class StoryPageManager : GamePageManager
 
     /// <summary>
     /// Loads the image from StreamingAssets and swaps it into the renderer, destroying the old
-    /// sprite first. The sprite rectangle is fixed at 768x1136 with a bottom-left pivot, so the
-    /// image must be at least that size.
+    /// sprite and its texture first. The sprite rectangle is fixed at 768x1136 with a bottom-left
+    /// pivot, so the image must be at least that size.
     /// </summary>
     protected IEnumerator LoadSpriteAndReplace(string url, SpriteRenderer sr, Action<Texture2D> callBack = null)
     {
@@ -270,8 +272,9 @@ public class StoryPageManager : GamePageManager
             {
                 if (sr && sr.sprite)
                 {
-                    // The old sprite is destroyed even when the download failed, leaving sr
-                    // without a sprite.
+                    // The old sprite and its texture are destroyed even when the download
+                    // failed, leaving sr without a sprite.
+                    DestroyImmediate(sr.sprite.texture, false);
                     DestroyImmediate(sr.sprite, false);
                 }
                 if (string.IsNullOrEmpty(www.error))
