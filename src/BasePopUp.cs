@@ -468,6 +468,19 @@ public class BasePopUp : MonoBehaviour
 
     protected virtual void OnDestroy()
     {
+        // Assets from Resources belong to Unity, which refuses to destroy them: they are only
+        // forgotten.
+        if (preLoadTextures != null)
+        {
+            foreach (var asset in preLoadTextures)
+            {
+                if (asset.folder == BasePageManager.AssetPath.Resources)
+                {
+                    loadedSprite.Remove(asset.path);
+                    loadedTexture2D.Remove(asset.path);
+                }
+            }
+        }
         foreach (var value in loadedSprite.Values)
         {
             if (value != null)
