@@ -8,7 +8,9 @@ public class FoodmakePageTests
     const string Freeze = "wait 3\ndrag kettle IceBox\nwait 5.5\ndrag IceBox freezer\nwait 1\nclick startBtn\nwait 9.5\n";
     const string Cut = "drag knitf {0}\nwait 1.5\n";
     static readonly string Fruits = Cuts("appleCollider", 2) + "drag Apple bowl\nwait 2\n" + Cuts("Banana", 4) + "drag Banana bowl\nwait 2.5\n";
-    const string Serve = "click machineBtn\nwait 3.5\ndrag machine cup\nwait 5\ndrag straw cup\nwait 10\n";
+    const string Pour = "click machineBtn\nwait 3.5\ndrag machine cup\nwait 5\n";
+    const string Serve = Pour + "drag straw cup\nwait 10\n";
+    const string Blend = "drag IceBox machine\nwait 3.5\ndrag bowl machine\nwait 2\n";
 
     static string Cuts(string zone, int n)
     {
@@ -38,7 +40,7 @@ public class FoodmakePageTests
     [Fact]
     public void JuiceMadeFromThePageStartReachesMapLevelFour()
     {
-        var output = Open(Freeze + Fruits + "drag IceBox machine\nwait 3.5\ndrag bowl machine\nwait 2\n" + Serve).ToString();
+        var output = Open(Freeze + Fruits + Blend + Serve).ToString();
         Assert.EndsWith("scene: MapPage", output.Trim());
         Assert.Equal(4, UnlockManager.instance.GetUnlockMapLevel());
         Assert.DoesNotContain("exception:", output);
@@ -47,7 +49,7 @@ public class FoodmakePageTests
     [Fact]
     public void StrawInTheCupDropsTheCupOneHundredUnits()
     {
-        Open(Freeze + Fruits + "drag IceBox machine\nwait 3.5\ndrag bowl machine\nwait 2\nclick machineBtn\nwait 3.5\ndrag machine cup\nwait 5");
+        Open(Freeze + Fruits + Blend + Pour);
         var cup = Get<Transform>("cup");
         var y = cup.localPosition.y;
         Run("drag straw cup\nwait 3");
