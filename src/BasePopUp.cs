@@ -514,8 +514,8 @@ public class BasePopUp : MonoBehaviour
 
         GameObject canvas = GameObject.FindGameObjectWithTag("Canvas");
         popUp.SetParent(canvas.transform);
-        popUp.transform.localScale = Vector3.one;
-        popUp.transform.localPosition = Vector3.zero;
+        popUp.localScale = Vector3.one;
+        popUp.localPosition = Vector3.zero;
 
         BasePopUp basePopUp = popUp.GetComponent<BasePopUp>();
         if (basePopUp)

@@ -44,7 +44,7 @@ public class CleanPageUIController : MonoBehaviour
 		handTip.gameObject.SetActive (true);
 		handTip.GetComponentInChildren<Image>().color = Color.white;
 		handTip.position = startPos;
-		handTip.transform.SetAsLastSibling ();
+		handTip.SetAsLastSibling ();
 		m_HandTipQue = DOTween.Sequence ();
 		m_HandTipQue.Append(handTip.GetComponentInChildren<Image>().DOFade(1,0.2f));
 		m_HandTipQue.Append(handTip.DOMove(endPos,during).SetEase(Ease.OutSine));
@@ -61,7 +61,7 @@ public class CleanPageUIController : MonoBehaviour
 		this.handTip.DOKill ();
 		handTip.gameObject.SetActive (true);
 		handTip.GetComponentInChildren<Image>().color = Color.white;
-		handTip.transform.SetAsLastSibling ();
+		handTip.SetAsLastSibling ();
 		handTip.localPosition = new Vector2(-233f,-125f);
 		this.handTip.DOLocalMove (new Vector2(241f,-125f),0.8f).SetLoops(-1,LoopType.Yoyo);
 	}

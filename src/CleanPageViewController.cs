@@ -78,10 +78,10 @@ public class CleanPageViewController : BaseView
 		// The handler is removed only after five stains are gone, so each return of the tool
 		// before that checks the count again.
 		tool1.OnTweenOverAction += this.OnTool1Back;
-		tool1.GetComponent<Transform> ().DOLocalMoveX (113f, 0.4f);
+		tool1.transform.DOLocalMoveX (113f, 0.4f);
 	}
 	public void HideTool1(){
-		tool1.GetComponent<Transform> ().DOLocalMoveX (-156f, 0.4f);
+		tool1.transform.DOLocalMoveX (-156f, 0.4f);
 	}
 	public void OnHoverDirty(CollisionTriggerTool tool){
 		if (!this.too1Anim.enabled) {
@@ -145,14 +145,14 @@ public class CleanPageViewController : BaseView
 
 	public void OnHoverFlower(SpriteCollisionTriggerTool tool){
 
-		Transform trans = tool.GetComponent<Transform> ();
-		Transform targetTrans = tool.currentCollider.GetComponent<Transform> ();
+		Transform trans = tool.transform;
+		Transform targetTrans = tool.currentCollider.transform;
 		trans.SetParent(targetTrans);
 		// The flower rises 2.3 units and shrinks by half, then drops into place after a 0.5s
 		// delay; its sorting order becomes 1 after the rise.
-		trans.DOLocalMove (targetTrans.transform.localPosition + new Vector3(0,2.3f,0), 0.4f).OnComplete (delegate { trans.GetComponent<SpriteRenderer>().sortingOrder = 1;});
+		trans.DOLocalMove (targetTrans.localPosition + new Vector3(0,2.3f,0), 0.4f).OnComplete (delegate { trans.GetComponent<SpriteRenderer>().sortingOrder = 1;});
 		trans.DOScale (0.5f, 0.4f);
-		trans.DOLocalMove (targetTrans.transform.localPosition, 0.4f).SetDelay(0.5f);
+		trans.DOLocalMove (targetTrans.localPosition, 0.4f).SetDelay(0.5f);
 		// Removing the collider, the dragger and the trigger makes the placed flower stop
 		// responding.
 		GameObject.Destroy (tool.currentCollider);
@@ -206,7 +206,7 @@ public class CleanPageViewController : BaseView
 		sr.color = color;
 		if (color.a < 0.1f) {
 			UnityEngine.Object.Destroy (sr.gameObject);
-			CleanPageManager.Instance.togetherParticle.transform.position = sr.GetComponent<Transform>().position;
+			CleanPageManager.Instance.togetherParticle.transform.position = sr.transform.position;
 			CleanPageManager.Instance.togetherParticle.Play();
 
 

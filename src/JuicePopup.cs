@@ -64,7 +64,7 @@ public class JuicePopup : BasePopUp
         // This defers the first slide-in until after OnShow returns.
         yield return new WaitForEndOfFrame();
 
-        kettle.GetComponent<Transform>().DOLocalMoveX(143, 0.4f);
+        kettle.transform.DOLocalMoveX(143, 0.4f);
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0);
 
         yield return new WaitForSeconds(1);
@@ -88,7 +88,7 @@ public class JuicePopup : BasePopUp
 
     public void OnHoverIceBox(CollisionTriggerTool tool)
     {
-        Transform trans = tool.GetComponent<Transform>();
+        Transform trans = tool.transform;
         tool.SetDragEnable(false);
 
         Sequence s = DOTween.Sequence();
@@ -97,9 +97,9 @@ public class JuicePopup : BasePopUp
         s.AppendCallback(()=> {
             tool.GetComponent<Image>().sprite = Resources.Load("lv3_ kettle_2", typeof(Sprite)) as Sprite;
 
-            trans.transform.rotation = Quaternion.Euler(Vector3.zero);
+            trans.rotation = Quaternion.Euler(Vector3.zero);
             trans.GetChild(0).gameObject.SetActive(true);
-            iceBox.GetComponent<Transform>().GetChild(0).GetComponent<Animator>().enabled = true;
+            iceBox.transform.GetChild(0).GetComponent<Animator>().enabled = true;
 
             AudioManager.Instance.PlaySoundEffect("effect/milk");
 
@@ -109,7 +109,7 @@ public class JuicePopup : BasePopUp
         s.AppendCallback(() =>
         {
             tool.GetComponent<Image>().sprite = Resources.Load("lv3_ kettle_1", typeof(Sprite)) as Sprite;
-            iceBox.GetComponent<Transform>().GetChild(0).GetComponent<Animator>().enabled = false;
+            iceBox.transform.GetChild(0).GetComponent<Animator>().enabled = false;
             trans.GetChild(0).gameObject.SetActive(false);
 
             tool.drager.BackPosition();
@@ -128,14 +128,14 @@ public class JuicePopup : BasePopUp
     {
         yield return new WaitForSeconds(1);
 
-        kettle.GetComponent<Transform>().DOLocalMoveX(653, 0.4f);
-        iceBox.GetComponent<Transform>().DOLocalMove(new Vector3(-4, 188, 0), 0.4f);
+        kettle.transform.DOLocalMoveX(653, 0.4f);
+        iceBox.transform.DOLocalMove(new Vector3(-4, 188, 0), 0.4f);
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0);
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0.1f);
 
         yield return new WaitForSeconds(0.5f);
 
-        freezer.GetComponent<Transform>().DOLocalMoveX(6, 0.4f);
+        freezer.transform.DOLocalMoveX(6, 0.4f);
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0);
 
         yield return new WaitForSeconds(0.5f);
@@ -160,8 +160,8 @@ public class JuicePopup : BasePopUp
             return;
         }
         tool.SetDragEnable(false);
-        Transform trans = tool.GetComponent<Transform>();
-        Transform dest = tool.currentCollider.GetComponent<Transform>();
+        Transform trans = tool.transform;
+        Transform dest = tool.currentCollider.transform;
 
         Sequence s = DOTween.Sequence();
         s.Append(trans.DOLocalMove(new Vector3(1, -60, 0), 0.4f));
@@ -229,20 +229,20 @@ public class JuicePopup : BasePopUp
         progress.DOLocalMoveX(708, 0.4f);
         progress.GetChild(0).GetComponent<Animator>().enabled = false;
         startBtn.GetComponent<Image>().sprite = Resources.Load("lv3_ freezerOn", typeof(Sprite)) as Sprite;
-        iceBox.GetComponent<Transform>().GetChild(0).GetComponent<Image>().sprite = Resources.Load("lv3_ice", typeof(Sprite)) as Sprite;
+        iceBox.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load("lv3_ice", typeof(Sprite)) as Sprite;
 
         yield return new WaitForSeconds(1);
 
-        iceBox.GetComponent<Transform>().SetParent(container);
+        iceBox.transform.SetParent(container);
         // The sibling index sets draw order within container.
-        iceBox.GetComponent<Transform>().SetSiblingIndex(2);
+        iceBox.transform.SetSiblingIndex(2);
 
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0);
         // This waits for the slide to finish before the freezer leaves and the fruit tools come
         // in.
-        yield return iceBox.GetComponent<Transform>().DOLocalMove(new Vector3(136, 208, 0), 0.4f).WaitForCompletion();
+        yield return iceBox.transform.DOLocalMove(new Vector3(136, 208, 0), 0.4f).WaitForCompletion();
 
-        freezer.GetComponent<Transform>().DOLocalMoveX(757, 0.4f);
+        freezer.transform.DOLocalMoveX(757, 0.4f);
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0);
 
         StartCoroutine(ShowFruitTool());
@@ -256,8 +256,8 @@ public class JuicePopup : BasePopUp
     {
         tool.SetDragEnable(false);
 
-        Transform trans = tool.GetComponent<Transform>();
-        Transform dest = tool.currentCollider.GetComponent<Transform>();
+        Transform trans = tool.transform;
+        Transform dest = tool.currentCollider.transform;
 
         if (dest.gameObject.name == "appleCollider")
         {
@@ -276,7 +276,7 @@ public class JuicePopup : BasePopUp
                 anim.Play(string.Empty);
                 AudioManager.Instance.PlaySoundEffect("effect/Peel");
 
-                Transform parts = m_curFruit.Find("Parts").GetComponent<Transform>();
+                Transform parts = m_curFruit.Find("Parts");
                 Transform part = parts.Find("part" + m_step);
 
                 part.DOLocalMoveX(moveX[m_step - 1], 0.4f).SetDelay(0.2f);
@@ -321,7 +321,7 @@ public class JuicePopup : BasePopUp
                 anim.Play(string.Empty);
                 AudioManager.Instance.PlaySoundEffect("effect/Peel");
 
-                Transform parts = m_curFruit.Find("Parts").GetComponent<Transform>();
+                Transform parts = m_curFruit.Find("Parts");
                 Transform part = parts.Find("part" + m_step);
 
                 part.DOLocalMoveX(moveX[m_step - 1], 0.4f).SetDelay(0.2f);
@@ -345,7 +345,7 @@ public class JuicePopup : BasePopUp
                     }
                     // The knife leaves after the fourth cut.
                     knitf.DOLocalMoveX(759, 0.4f);
-                    knitf.GetComponent<Transform>().SetParent(container);
+                    knitf.SetParent(container);
                     m_curFruit.GetComponent<UGUIDrag>().enabled = true;
 
                 }
@@ -386,7 +386,7 @@ public class JuicePopup : BasePopUp
 
         // DOMove targets a world position, so reparenting at once does not shift where the fruit
         // lands.
-        tool.GetComponent<Transform>().SetParent(container);
+        tool.transform.SetParent(container);
     }
 
     public void ShowFruit()
@@ -423,7 +423,7 @@ public class JuicePopup : BasePopUp
     public void HideFruitTool()
     {
         board.DOLocalMoveX(759, 0.4f);
-        board.GetComponent<Transform>().SetParent(container);
+        board.SetParent(container);
 
         machine.DOLocalMoveX(0, 0.4f).SetDelay(0.5f);
         AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0);
@@ -461,7 +461,7 @@ public class JuicePopup : BasePopUp
         }
         tool.SetDragEnable(false);
 
-        Transform trans = tool.GetComponent<Transform>();
+        Transform trans = tool.transform;
         if (trans.name == "IceBox")
         {
             trans.DOLocalMove(new Vector3(30, 324, 0), 0.4f);
@@ -475,13 +475,13 @@ public class JuicePopup : BasePopUp
                 Image img = trans.Find("Water").GetComponent<Image>();
                 img.CrossFadeAlpha(0, 2.1f, false);
 
-                iceAnim.GetComponent<Animator>().enabled = true;
+                iceAnim.enabled = true;
                 iceAnim.Play("iceAnim");
             });
             s.AppendInterval(2.5f);
             s.AppendCallback(()=> {
-                iceBox.GetComponent<Transform>().DOLocalMoveX(847, 0.4f);
-                iceBox.GetComponent<Transform>().SetParent(container);
+                iceBox.transform.DOLocalMoveX(847, 0.4f);
+                iceBox.transform.SetParent(container);
                 AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0);
             });
 
@@ -501,21 +501,21 @@ public class JuicePopup : BasePopUp
             Sequence s = DOTween.Sequence();
             s.AppendInterval(0.5f);
             s.AppendCallback(()=> {
-                fruitAnim.GetComponent<Animator>().enabled = true;
+                fruitAnim.enabled = true;
                 fruitAnim.Play("juiceAnim");
                 AudioManager.Instance.PlaySoundEffect("effect/ice drop",1, 0.5f);
             });
             s.AppendInterval(1);
             s.AppendCallback(() => {
                 // The cut fruit moves under the juice image and leaves with the bowl no longer.
-                bowl.Find("fruit").SetParent(juice.GetComponent<Transform>());
+                bowl.Find("fruit").SetParent(juice.transform);
                 // The animator is disabled first so it cannot overwrite the fixed resting position
                 // set next.
-                fruitAnim.GetComponent<Animator>().enabled = false;
-                fruitAnim.GetComponent<Transform>().localPosition = new Vector3(9, -15, 0);
+                fruitAnim.enabled = false;
+                fruitAnim.transform.localPosition = new Vector3(9, -15, 0);
 
                 bowl.DOLocalMoveX(847, 0.4f);
-                bowl.GetComponent<Transform>().SetParent(container);
+                bowl.SetParent(container);
                 AudioManager.Instance.PlaySoundEffect("UI/RopeSwing", 1, 0);
             });
             s.Play();
@@ -561,7 +561,7 @@ public class JuicePopup : BasePopUp
             handTip.gameObject.SetActive(false);
         }
 
-        btn.GetComponent<UITouchScale>().enabled = false;
+        btn.enabled = false;
 
         machine.Find("machineCover").gameObject.SetActive(true);
         AudioManager.Instance.PlaySoundEffect("effect/blender");
@@ -578,14 +578,14 @@ public class JuicePopup : BasePopUp
             handTip.gameObject.SetActive(false);
         }
 
-        Transform iceGroup = iceAnim.GetComponent<Transform>();
+        Transform iceGroup = iceAnim.transform;
 
         for (int i = 0; i < iceGroup.childCount; i++)
         {
             iceGroup.GetChild(i).GetComponent<Image>().CrossFadeAlpha(0, 0.8f, false);
         }
 
-        Transform fruitGroup = fruitAnim.GetComponent<Transform>();
+        Transform fruitGroup = fruitAnim.transform;
 
         for (int i = 0; i < fruitGroup.childCount; i++)
         {
@@ -651,8 +651,8 @@ public class JuicePopup : BasePopUp
         AudioManager.Instance.PlaySoundEffect("effect/milk");
         m_curAudio = "effect/milk";
 
-        Transform trans = tool.GetComponent<Transform>();
-        Transform des = tool.currentCollider.GetComponent<Transform>();
+        Transform trans = tool.transform;
+        Transform des = tool.currentCollider.transform;
 
         trans.DOLocalMove(new Vector3(-68, 194, 0), 0.6f);
         trans.DOLocalRotate(new Vector3(0, 0, -70), 0.6f);
@@ -681,7 +681,7 @@ public class JuicePopup : BasePopUp
 
         // Reparenting to container detaches the machine from wherever it was dropped before it
         // leaves.
-        machine.GetComponent<Transform>().SetParent(container);
+        machine.SetParent(container);
     }
 
     public IEnumerator ShowStraw() 
@@ -706,7 +706,7 @@ public class JuicePopup : BasePopUp
     {
         tool.SetDragEnable(false);
 
-        Transform trans = tool.GetComponent<Transform>();
+        Transform trans = tool.transform;
 
         trans.DOLocalMove(new Vector3(115, 212, 0), 0.6f);
         // The target is applied as localPosition, so after this reparent the straw ends at (115,
@@ -731,7 +731,7 @@ public class JuicePopup : BasePopUp
 
         // This takes the cup out of the popup's hierarchy before Close, so YellowComplete can
         // still receive it. It needs an object tagged "Canvas", or it throws.
-        cup.SetParent(GameObject.FindGameObjectWithTag("Canvas").GetComponent<Transform>());
+        cup.SetParent(GameObject.FindGameObjectWithTag("Canvas").transform);
         cup.name = "yelloJuice";
 
         FoodmakePageManager.Instance.quanpingsmallParticle.transform.position = Vector3.up;

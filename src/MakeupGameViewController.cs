@@ -216,7 +216,7 @@ public class MakeupGameViewController : BaseView
     public void OnClickCup()
     {
         AudioManager.Instance.PlaySoundEffect("Level1/morning drink");
-        BasePopUp.Show<WaterPopupController>("WaterPopup", GameObject.FindGameObjectWithTag("Canvas").GetComponent<Transform>());
+        BasePopUp.Show<WaterPopupController>("WaterPopup", GameObject.FindGameObjectWithTag("Canvas").transform);
     }
 
     /// <summary>
@@ -241,7 +241,7 @@ public class MakeupGameViewController : BaseView
             s.Play();
             return;
         }
-        var trans = tool.GetComponent<Transform>();
+        var trans = tool.transform;
         Sequence sequence = DOTween.Sequence();
         // Fixed world position by the mouth. The drink runs 0.4 s move, 0.25 s tilt, 0.5 s pause,
         // then 3 s of the juice animation.
@@ -271,7 +271,7 @@ public class MakeupGameViewController : BaseView
     {
         AudioManager.Instance.PlaySoundEffect("lv1/morning drink");
         yield return new WaitForSeconds(1f);
-        BasePopUp.Show<WaterPopupController>("WaterPopup", GameObject.FindGameObjectWithTag("Canvas").GetComponent<Transform>());
+        BasePopUp.Show<WaterPopupController>("WaterPopup", GameObject.FindGameObjectWithTag("Canvas").transform);
     }
 
     /// <summary>

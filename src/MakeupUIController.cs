@@ -69,7 +69,7 @@ public class MakeupUIController : MonoBehaviour
         handTip.gameObject.SetActive(true);
         handTip.GetComponentInChildren<UnityEngine.UI.Image>().color = Color.white;
         handTip.position = startPos;
-        handTip.transform.SetAsLastSibling();
+        handTip.SetAsLastSibling();
 
         // Each loop fades in for 0.2s, moves for `during`, fades out for 0.2s and pauses for 0.2s.
         // With during = 1 a loop takes 1.6s. It repeats until HideHandTip or the next ShowHandTip

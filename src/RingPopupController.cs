@@ -137,7 +137,7 @@ public class RingPopupController : BasePopUp
             // Completion depends only on five placements, not on the slot count.
             if (m_Count == 5)
             {
-                bag.GetComponent<Image>().sprite = (Sprite)Resources.Load("box", typeof(Sprite));
+                bag.sprite = (Sprite)Resources.Load("box", typeof(Sprite));
                 // The block layer stays up through the close animation and is removed at the end
                 // of CompleteClose.
                 BlockLayer.Show("BlockLayer2");
@@ -150,7 +150,7 @@ public class RingPopupController : BasePopUp
 
         // Drop the placed piece before any later ResumeTouch, because its UGUIDrag is destroyed
         // below and looking it up again would fail.
-        m_Childs.Remove(tool.GetComponent<Transform>());
+        m_Childs.Remove(tool.transform);
 
         Destroy(tool.currentCollider);
         Destroy(tool.drager);

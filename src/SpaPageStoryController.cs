@@ -95,7 +95,7 @@ public class SpaPageStoryController : BaseView {
             // The anchor offset component is disabled first so it does not pull Serena back while
             // she slides to x = -7.3.
             m_serenaAnim.GetComponent<Native2dAnchorOffset>().enabled = false;
-            m_serenaAnim.GetComponent<Transform>().DOLocalMoveX(-7.3f, 0.4f);
+            m_serenaAnim.transform.DOLocalMoveX(-7.3f, 0.4f);
 
             talkUIController.StopSound();
             // The skip button may already be destroyed by OnClickSkip, and Unity's null check on a
@@ -110,7 +110,7 @@ public class SpaPageStoryController : BaseView {
         m_serenaAnim.state.SetAnimation(0, "animation", true);
         // Same slide as the Next handler; it runs after six seconds even if Next was never
         // pressed.
-        m_serenaAnim.GetComponent<Transform>().DOLocalMoveX(-7.3f, 0.4f);
+        m_serenaAnim.transform.DOLocalMoveX(-7.3f, 0.4f);
     }
 
     //跳过演出

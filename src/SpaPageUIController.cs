@@ -45,8 +45,8 @@ public class SpaPageUIController : MonoBehaviour {
         m_HandTipQue.Kill(false);
         handTip.gameObject.SetActive(true);
         handTip.GetComponentInChildren<Image>().color = Color.white;
-        handTip.transform.position = startPos;
-        handTip.transform.SetAsLastSibling();
+        handTip.position = startPos;
+        handTip.SetAsLastSibling();
         m_HandTipQue = DOTween.Sequence();
         // One loop lasts 0.2 + during + 0.2 + 0.2 s, so during = 2 gives 2.6 s per pass, repeated
         // forever by SetLoops(-1).

@@ -167,7 +167,7 @@ public class SpaPageViewController : BaseView {
     }
 
     public void Tool7CanUse() {
-        tool7.GetComponent<UGUIDrag>().enabled = true;
+        tool7.enabled = true;
         tool7.dragTarget.GetComponent<UnityEngine.UI.Image>().color = new Color(1, 1, 1, 1);
         SpaPageManager.Instance.togetherParticle.transform.position = tool7.transform.position;
         SpaPageManager.Instance.togetherParticle.Play();
@@ -175,7 +175,7 @@ public class SpaPageViewController : BaseView {
     }
 
     public void OnHoverPhone(CollisionTriggerTool tool) {
-        BasePopUp.Show<PhonePopupController>("PhonePopup", GameObject.FindGameObjectWithTag("Canvas").GetComponent<Transform>());
+        BasePopUp.Show<PhonePopupController>("PhonePopup", GameObject.FindGameObjectWithTag("Canvas").transform);
         tool.drager.BackPosition();
         SpaPageManager.Instance.uiController.HideHandTip();
     }
