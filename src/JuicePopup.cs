@@ -95,7 +95,7 @@ public class JuicePopup : BasePopUp
         s.Append(trans.DOLocalMove(new Vector3(-47, 92, 0), 0.4f));
         s.Append(trans.DOLocalRotate(new Vector3(0, 0, 45), 0.4f));
         s.AppendCallback(()=> {
-            tool.GetComponent<Image>().sprite = Resources.Load("lv3_ kettle_2", typeof(Sprite)) as Sprite;
+            tool.GetComponent<Image>().sprite = Resources.Load<Sprite>("lv3_ kettle_2");
 
             trans.rotation = Quaternion.Euler(Vector3.zero);
             trans.GetChild(0).gameObject.SetActive(true);
@@ -108,7 +108,7 @@ public class JuicePopup : BasePopUp
         s.AppendInterval(2f);
         s.AppendCallback(() =>
         {
-            tool.GetComponent<Image>().sprite = Resources.Load("lv3_ kettle_1", typeof(Sprite)) as Sprite;
+            tool.GetComponent<Image>().sprite = Resources.Load<Sprite>("lv3_ kettle_1");
             iceBox.transform.GetChild(0).GetComponent<Animator>().enabled = false;
             trans.GetChild(0).gameObject.SetActive(false);
 
@@ -198,7 +198,7 @@ public class JuicePopup : BasePopUp
         cover.gameObject.SetActive(true);
         // Disabling touch here prevents a second click from starting another freeze.
         startBtn.GetComponent<UITouchScale>().enabled = false;
-        startBtn.GetComponent<Image>().sprite = Resources.Load("lv3_ freezerOff", typeof(Sprite)) as Sprite;
+        startBtn.GetComponent<Image>().sprite = Resources.Load<Sprite>("lv3_ freezerOff");
 
         Sequence s = DOTween.Sequence();
         s.Append(progress.DOLocalMoveX(0, 0.4f));
@@ -218,7 +218,7 @@ public class JuicePopup : BasePopUp
         yield return new WaitForSeconds(3);
 
         // The cover image changes halfway through the 6 s freeze.
-        cover.sprite = Resources.Load("lv3_ cover_2", typeof(Sprite)) as Sprite;
+        cover.sprite = Resources.Load<Sprite>("lv3_ cover_2");
 
         yield return new WaitForSeconds(3);
 
@@ -228,8 +228,8 @@ public class JuicePopup : BasePopUp
 
         progress.DOLocalMoveX(708, 0.4f);
         progress.GetChild(0).GetComponent<Animator>().enabled = false;
-        startBtn.GetComponent<Image>().sprite = Resources.Load("lv3_ freezerOn", typeof(Sprite)) as Sprite;
-        iceBox.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load("lv3_ice", typeof(Sprite)) as Sprite;
+        startBtn.GetComponent<Image>().sprite = Resources.Load<Sprite>("lv3_ freezerOn");
+        iceBox.transform.GetChild(0).GetComponent<Image>().sprite = Resources.Load<Sprite>("lv3_ice");
 
         yield return new WaitForSeconds(1);
 
@@ -601,18 +601,18 @@ public class JuicePopup : BasePopUp
         m_mixIndex++;
         if (m_mixIndex % 2 == 1)
         {
-            juice.sprite = Resources.Load("lv3_juice1", typeof(Sprite)) as Sprite;
+            juice.sprite = Resources.Load<Sprite>("lv3_juice1");
         }
         else
         {
-            juice.sprite = Resources.Load("lv3_juice2", typeof(Sprite)) as Sprite;
+            juice.sprite = Resources.Load<Sprite>("lv3_juice2");
         }
 
         if (m_mixIndex == 8) 
         {
             machine.Find("machineCover").GetComponent<Image>().CrossFadeAlpha(0,0.5f,true);
 
-            juice.sprite = Resources.Load("lv3_juice", typeof(Sprite)) as Sprite;
+            juice.sprite = Resources.Load<Sprite>("lv3_juice");
 
             machine.Find("machineCover").gameObject.SetActive(false);
 

@@ -137,7 +137,7 @@ public class RingPopupController : BasePopUp
             // Completion depends only on five placements, not on the slot count.
             if (m_Count == 5)
             {
-                bag.sprite = (Sprite)Resources.Load("box", typeof(Sprite));
+                bag.sprite = Resources.Load<Sprite>("box");
                 // The block layer stays up through the close animation and is removed at the end
                 // of CompleteClose.
                 BlockLayer.Show("BlockLayer2");
@@ -159,14 +159,11 @@ public class RingPopupController : BasePopUp
 
     void Sort()
     {
-        m_Childs.Sort(new System.Comparison<Transform>
-            (
-                delegate (Transform x, Transform y)
-                {
-                    // Names are compared as strings, so "10" sorts before "2".
-                    return string.Compare(x.name, y.name);
-                }
-            ));
+        m_Childs.Sort(delegate (Transform x, Transform y)
+        {
+            // Names are compared as strings, so "10" sorts before "2".
+            return string.Compare(x.name, y.name);
+        });
 
         for (int i = 0; i < m_Childs.Count; i++)
         {
