@@ -49,7 +49,7 @@ public class BasePopUp : MonoBehaviour
                 g.raycastTarget = false;
         }
 
-        mask.color = new Color(0, 0, 0, 0);
+        mask.color = Color.clear;
         if (animType == AnimType.TopToCenter)
             container.anchoredPosition = new Vector2(container.anchoredPosition.x, 1200); //从上往下进入的窗口
         else

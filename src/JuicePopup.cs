@@ -97,7 +97,7 @@ public class JuicePopup : BasePopUp
         s.AppendCallback(()=> {
             tool.GetComponent<Image>().sprite = Resources.Load<Sprite>("lv3_ kettle_2");
 
-            trans.rotation = Quaternion.Euler(Vector3.zero);
+            trans.rotation = Quaternion.identity;
             trans.GetChild(0).gameObject.SetActive(true);
             iceBox.transform.GetChild(0).GetComponent<Animator>().enabled = true;
 

@@ -49,7 +49,7 @@ public class PhonePopupController : BasePopUp
 	{
 		btnGet.GetComponent<Animator>().enabled = false;
 		btnGet.GetComponent<UITouchScale>().enabled = false;
-		btnGet.GetComponent<Image>().color = new Color(1, 1, 1, 1);
+		btnGet.GetComponent<Image>().color = Color.white;
 		AudioManager.Instance.StopMusicByPath("effect/phonemsg");
 		m_touchGet = true;
 		StartCoroutine(Talk());

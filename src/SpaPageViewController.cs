@@ -168,7 +168,7 @@ public class SpaPageViewController : BaseView {
 
     public void Tool7CanUse() {
         tool7.enabled = true;
-        tool7.dragTarget.GetComponent<UnityEngine.UI.Image>().color = new Color(1, 1, 1, 1);
+        tool7.dragTarget.GetComponent<UnityEngine.UI.Image>().color = Color.white;
         SpaPageManager.Instance.togetherParticle.transform.position = tool7.transform.position;
         SpaPageManager.Instance.togetherParticle.Play();
         AudioManager.Instance.PlaySoundEffect("UI/shiny");
