@@ -93,8 +93,8 @@ public class BasePopUp : MonoBehaviour
     {
         if (icons)
         {
-            var icons2 = icons.GetComponentsInChildren<ToolIconButton>(true);
-            foreach (var icon in icons2)
+            var buttons = icons.GetComponentsInChildren<ToolIconButton>(true);
+            foreach (var icon in buttons)
             {
                 icon.Unlock(false);
             }

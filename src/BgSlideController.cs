@@ -48,7 +48,7 @@ public class BgSlideController : MonoBehaviour
 
 	private float m_delt;
 
-	private Vector3 m_curentDeltPos;
+	private Vector3 m_currentDeltPos;
 
 	private void Start()
 	{
@@ -58,7 +58,6 @@ public class BgSlideController : MonoBehaviour
 	/// Before cleaning begins it pans to 3.8 and back to -3.49, and input stays blocked during the
 	/// pan.
 	/// </summary>
-	static TweenCallback jd;
 	public void StartAnim(){
 		BlockLayer.Show("BlockLayer2");
 		Sequence seq = DOTween.Sequence ();
@@ -86,15 +85,14 @@ public class BgSlideController : MonoBehaviour
 					if (InputUtil.CheckMouseOnUI ()) {
 						return;
 					}
-					RaycastHit2D[] raycaseHitInfoList = Physics2D.RaycastAll ((Vector2)rayCastCamera.ScreenToWorldPoint (Input.mousePosition), Vector2.zero, 0f, dragRayCastMask);
-					if (raycaseHitInfoList != null && raycaseHitInfoList.Length > 0) {
-						RaycastHit2D[] array = raycaseHitInfoList;
-						for (int i = 0; i < array.Length; i++) {
-							RaycastHit2D raycaseHitInfo = array [i];
+					RaycastHit2D[] raycastHitInfoList = Physics2D.RaycastAll ((Vector2)rayCastCamera.ScreenToWorldPoint (Input.mousePosition), Vector2.zero, 0f, dragRayCastMask);
+					if (raycastHitInfoList != null && raycastHitInfoList.Length > 0) {
+						for (int i = 0; i < raycastHitInfoList.Length; i++) {
+							RaycastHit2D raycastHitInfo = raycastHitInfoList [i];
 		
 							// Only the first hit is checked; if it is some other collider the loop
 							// breaks and no drag starts.
-							if (raycaseHitInfo.collider.gameObject == base.gameObject) {
+							if (raycastHitInfo.collider.gameObject == base.gameObject) {
 								this.m_isDown = true;
 								break;
 							}
@@ -138,10 +136,10 @@ public class BgSlideController : MonoBehaviour
 				}
 				this.m_delt = 0.01f;
 			}
-			if (Mathf.Abs(this.m_curentDeltPos.x - this.m_currentPosition.x) <= 0.1f) {
-				this.m_curentDeltPos.x = this.m_currentPosition.x;
+			if (Mathf.Abs(this.m_currentDeltPos.x - this.m_currentPosition.x) <= 0.1f) {
+				this.m_currentDeltPos.x = this.m_currentPosition.x;
 			} else {
-				this.m_curentDeltPos.x += this.m_delt;
+				this.m_currentDeltPos.x += this.m_delt;
 			}
 			// Lerp with the damping factor eases toward the finger rather than jumping; at a
 			// damping of 1 the target snaps to it.
@@ -165,7 +163,7 @@ public class BgSlideController : MonoBehaviour
 			this.lastPos = Event.current.mousePosition;
 			this.currentPos = Event.current.mousePosition;
 			this.timer = 0f;
-			this.m_curentDeltPos = this.dragTarget.position;
+			this.m_currentDeltPos = this.dragTarget.position;
 
 		}
 		if ((Event.current.type == EventType.MouseDrag))

@@ -30,7 +30,7 @@ public class CleanPageManager : GamePageManager
 
 		ShowSceneLock("Level4",delegate() {
 			
-			StoryBoardPopup.ShowStoyBoard("Level4/4.png",string.Empty,"Level4/storyboard4",5f).onCloseEvent.AddListener(delegate() {
+			StoryBoardPopup.ShowStoryBoard("Level4/4.png",string.Empty,"Level4/storyboard4",5f).onCloseEvent.AddListener(delegate() {
 				bgSlideController.StartAnim();
 				uiController.ShowHandTip();
 			});

@@ -42,7 +42,7 @@ public class JuicePopup : BasePopUp
     private int m_index = 0;
     private int m_mixIndex = 0;
     private Transform m_curFruit;
-    private bool[] m_fruitDone;
+    private bool[] m_machineLoaded;
     private string m_curAudio;
     private float m_delayTime;
 
@@ -83,7 +83,7 @@ public class JuicePopup : BasePopUp
         iceDone = false;
         m_mixIndex = 1;
         // Index 0 marks the ice loaded and index 1 the fruit loaded into the machine.
-        m_fruitDone = new bool[2];
+        m_machineLoaded = new bool[2];
     }
 
     public void OnHoverIceBox(CollisionTriggerTool tool)
@@ -488,7 +488,7 @@ public class JuicePopup : BasePopUp
             s.Play();
 
             AudioManager.Instance.PlaySoundEffect("effect/ices drop",1,0.15f);
-            m_fruitDone[0] = true;
+            m_machineLoaded[0] = true;
 
             m_curAudio = "effect/ices drop";
             m_delayTime = 3.0f;
@@ -520,14 +520,14 @@ public class JuicePopup : BasePopUp
             });
             s.Play();
 
-            m_fruitDone[1] = true;
+            m_machineLoaded[1] = true;
             m_delayTime = 1.5f;
         }
 
         // The ice box and the bowl may arrive in either order. m_delayTime comes from whichever
         // arrived last, so the button unlocks only after that item's sequence: 3.0 s for the ice,
         // 1.5 s for the bowl.
-        if (m_fruitDone[0] && m_fruitDone[1])
+        if (m_machineLoaded[0] && m_machineLoaded[1])
         {
             Destroy(tool.currentCollider);
 

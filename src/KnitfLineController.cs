@@ -8,12 +8,12 @@ public class KnitfLineController : MonoBehaviour
 {
     private Vector3 pos1;
     private Vector3 pos2;
-    LineRenderer myLinRenderer;
+    LineRenderer myLineRenderer;
 
     // Start is called before the first frame update
     void Start()
     {
-        myLinRenderer = this.GetComponent<LineRenderer>();
+        myLineRenderer = this.GetComponent<LineRenderer>();
     }
 
     // Update is called once per frame
@@ -31,8 +31,8 @@ public class KnitfLineController : MonoBehaviour
             pos2 = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, 1));
             // If the press happened before this component was enabled, pos1 keeps its previous
             // value, or zero at first.
-            myLinRenderer.SetPosition(0, pos1);
-            myLinRenderer.SetPosition(1, pos2);
+            myLineRenderer.SetPosition(0, pos1);
+            myLineRenderer.SetPosition(1, pos2);
         }
     }
 }

@@ -184,10 +184,10 @@ public class MakeupLisptickPopupController : BasePopUp
 
         // The texture arrives later; both painters get the same texture so the stroke and the
         // stamped result match.
-        StartCoroutine(LoadTexture(string.Format("Level5/lipstick/{0}.png", index), obj =>
+        StartCoroutine(LoadTexture(string.Format("Level5/lipstick/{0}.png", index), tex =>
         {
-            lisptickPaint.sourceTexture = obj;
-            templisptickPaint.sourceTexture = obj;
+            lisptickPaint.sourceTexture = tex;
+            templisptickPaint.sourceTexture = tex;
         }));
         
         // The praise list is set again on every pick, then one sound is played from it.
@@ -205,10 +205,10 @@ public class MakeupLisptickPopupController : BasePopUp
     {
         int index = int.Parse(go.name.Substring(go.name.LastIndexOf("_") + 1)) + 1;
 
-        StartCoroutine(LoadTexture(string.Format("Level5/mouthstick/{0}.png", index), obj =>
+        StartCoroutine(LoadTexture(string.Format("Level5/mouthstick/{0}.png", index), tex =>
         {
-            lisptickPaint.sourceTexture = obj;
-            templisptickPaint.sourceTexture = obj;
+            lisptickPaint.sourceTexture = tex;
+            templisptickPaint.sourceTexture = tex;
         }));
        
         GamePageManager.gamePageInstance.SetSounds(new string[]

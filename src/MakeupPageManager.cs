@@ -30,7 +30,7 @@ public class MakeupPageManager : GamePageManager
     {
         ModuleManager.Instance.EnterModule("comb1.0_core_spa",false);
 
-        StoryBoardPopup.ShowStoyBoard("Level1/1.png", string.Empty, "Level1/storyboard1",5.5f).onCloseEvent.AddListener(() =>
+        StoryBoardPopup.ShowStoryBoard("Level1/1.png", string.Empty, "Level1/storyboard1",5.5f).onCloseEvent.AddListener(() =>
         {
             StartMakeup();
         });        

@@ -13,7 +13,7 @@ public class MakeupStoryViewController : BaseView
     public Animator reginaAnim;
 
     private int m_index;
-    private string m_talkPath;
+    private string m_talkText;
     private string m_talkVoPath;
     private bool m_reginaTalk;
     private string m_reginaAnim;
@@ -52,7 +52,7 @@ public class MakeupStoryViewController : BaseView
             case 1:
                 m_reginaAnim = "zhaoshou";
                 m_serenaAnim = "animation";
-                m_talkPath = "Hi Serena,nice to see you again. You can sit with me.";
+                m_talkText = "Hi Serena,nice to see you again. You can sit with me.";
                 m_talkVoPath = "Level1/hi serena";
                 m_reginaTalk = true;
                 m_delayTime = 0;
@@ -63,7 +63,7 @@ public class MakeupStoryViewController : BaseView
             case 2:
                 m_reginaAnim = "animation2";
                 m_serenaAnim = "animation3";
-                m_talkPath = "Opps, just kidding,huh huh...";
+                m_talkText = "Opps, just kidding,huh huh...";
                 m_talkVoPath = "Level1/oops just kidding hhhh";
                 m_reginaTalk = true;
                 m_delayTime = 0.4f;
@@ -71,7 +71,7 @@ public class MakeupStoryViewController : BaseView
             case 3:
                 m_reginaAnim = "animation3";
                 m_serenaAnim = "animation4";
-                m_talkPath = "Regina, can you stop your pranks?";
+                m_talkText = "Regina, can you stop your pranks?";
                 m_talkVoPath = "Level1/Serena";
                 m_reginaTalk = false;
                 m_delayTime = 0;
@@ -87,11 +87,11 @@ public class MakeupStoryViewController : BaseView
         // Regina's lines show on the left and Serena's on the right.
         if (m_reginaTalk)
         {
-            talkUIController.ShowLeft(m_talkPath, m_talkVoPath ,false);
+            talkUIController.ShowLeft(m_talkText, m_talkVoPath ,false);
         }
         else
         {
-            talkUIController.ShowRight(m_talkPath, m_talkVoPath ,false);
+            talkUIController.ShowRight(m_talkText, m_talkVoPath ,false);
         }
         talkUIController.ShowNextBtn();
         talkUIController.onNext = () =>

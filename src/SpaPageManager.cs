@@ -29,7 +29,7 @@ public class SpaPageManager : GamePageManager
         ModuleManager.Instance.EnterModule("comb1.0_core_clean_up", false);
         ShowSceneLock("Level2", () =>
         {
-            StoryBoardPopup.ShowStoyBoard("Level2/2.png", string.Empty, "Level2/storyboard2", 5.8f).onCloseEvent.AddListener(
+            StoryBoardPopup.ShowStoryBoard("Level2/2.png", string.Empty, "Level2/storyboard2", 5.8f).onCloseEvent.AddListener(
                 () =>
                 {
                     viewController.ShowBella();

@@ -24,10 +24,10 @@ public class SpaPageUIController : MonoBehaviour {
     //根据已购买的解锁关卡
     public void UnlockLevels() {
         // Passing true includes inactive tools, so tools hidden in the bar are unlocked too.
-        BaseTool[] temp = firstBar.GetComponentsInChildren<BaseTool>(true);
-        for (int i = 0; i < temp.Length; i++) {
-            if (temp[i].iapShopType == IapPopUp.IapShopType.Full_Level) {
-                temp[i].Unlock();
+        BaseTool[] tools = firstBar.GetComponentsInChildren<BaseTool>(true);
+        for (int i = 0; i < tools.Length; i++) {
+            if (tools[i].iapShopType == IapPopUp.IapShopType.Full_Level) {
+                tools[i].Unlock();
             }
         }
     }

@@ -9,7 +9,7 @@ public class SpaPageViewController : BaseView {
     [Space]
     public SpriteRenderer bg;
     public Material idleMat;
-    public UnityEngine.Transform bella;
+    public Transform bella;
     public Transform container;
 
     public SpriteRenderer hair;
@@ -24,7 +24,6 @@ public class SpaPageViewController : BaseView {
     public FoamTool foamTool;
 
     public UGUIDrag tool7;
-    private static System.Action<UGUIDrag> im;
 
     private int m_WaterCount;
     private int m_hoverHairTick;
@@ -92,7 +91,6 @@ public class SpaPageViewController : BaseView {
 
     public void OnTool6Complete(ScribbleCleanTool tool) {
         tool.enabled = false;
-        UGUIDrag drager = tool.drager;
         SpaPageManager.Instance.togetherParticle.transform.position = faceDiry.transform.position;
         SpaPageManager.Instance.togetherParticle.Play();
         AudioManager.Instance.PlaySoundEffect("UI/shiny");

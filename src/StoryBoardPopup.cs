@@ -17,7 +17,7 @@ public class StoryBoardPopup : BasePopUp
     string m_voicePath;
     float m_seconds;
 
-    public static StoryBoardPopup ShowStoyBoard(string image, string text, string voice, float seconds)
+    public static StoryBoardPopup ShowStoryBoard(string image, string text, string voice, float seconds)
     {
         var popup = Show<StoryBoardPopup>("StoryBoardPopup");
         popup.m_imagePath = image;
