@@ -165,7 +165,7 @@ public class MakeupGameViewController : BaseView
         newTarget.offset = curr.offset;
         newTarget.Path = curr.Path;
         newTarget.X = curr.X;
-        newTarget.y = curr.Y;
+        newTarget.Y = curr.Y;
         newTarget.Rotation = curr.Rotation;
         newTarget.ScaleX = curr.ScaleX;
         newTarget.ScaleY = curr.ScaleY;

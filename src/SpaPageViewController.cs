@@ -289,7 +289,7 @@ public class SpaPageViewController : BaseView {
             offset = attachment.offset,
             Path = attachment.Path,
             X = attachment.X,
-            y = attachment.Y,
+            Y = attachment.Y,
             Rotation = attachment.Rotation,
             ScaleX = attachment.ScaleX,
             ScaleY = attachment.ScaleY,

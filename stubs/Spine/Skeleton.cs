@@ -44,9 +44,7 @@ namespace Spine
         public object RendererObject { get; set; }
         public string Path { get; set; }
         public float X { get; set; }
-        /// <summary>The same value as Y (the game writes y and reads Y).</summary>
-        public float y;
-        public float Y { get { return y; } set { y = value; } }
+        public float Y { get; set; }
         public float Rotation { get; set; }
         public float ScaleX { get; set; } = 1;
         public float ScaleY { get; set; } = 1;
