@@ -118,8 +118,8 @@ public class BgSlideController : MonoBehaviour
 				this.m_dragMoveDamp += 0.01f;
 			}
 			this.m_screenPosition = this.rayCastCamera.WorldToScreenPoint (this.dragTarget.position);
-			Vector3 temp = new Vector3 (Input.mousePosition.x, this.m_screenPosition.y, this.m_screenPosition.z);
-			this.m_currentPosition = this.rayCastCamera.ScreenToWorldPoint (temp);
+			Vector3 screenPoint = new Vector3 (Input.mousePosition.x, this.m_screenPosition.y, this.m_screenPosition.z);
+			this.m_currentPosition = this.rayCastCamera.ScreenToWorldPoint (screenPoint);
 			this.m_currentPosition += this.m_dragOffset;
 
 			if (this.currentVector == slideVector.left) {

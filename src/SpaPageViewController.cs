@@ -76,7 +76,7 @@ public class SpaPageViewController : BaseView {
             AudioManager.Instance.PlaySoundEffect("UI/shiny");
             // This lambda is never removed; the STEP_4 check keeps a repeated drag-back from
             // completing the step twice.
-            tool.drager.OnTweenOverAction += (obj) => {
+            tool.drager.OnTweenOverAction += (drager) => {
                 if (!SpaPageManager.Instance.STEP_4) {
                     SpaPageManager.Instance.quanpingParticle.Play();
                     SpaPageManager.Instance.STEP_4 = true;

@@ -161,7 +161,7 @@ public class StoryPageManager : GamePageManager
             AudioManager.Instance.StopMusicByPath("Story/story2");
             // Page-3 animation, caption and pop box wait until bg3 has loaded. The timer below
             // starts straight away, so on a slow load the box can be hidden before it is shown.
-            StartCoroutine(LoadSpriteAndReplace("StoryPage/bg3.jpg", bg, (obj) =>
+            StartCoroutine(LoadSpriteAndReplace("StoryPage/bg3.jpg", bg, (tex) =>
             {
                 page3Anim.Play("0"); text.gameObject.SetActive(true);
                 StartCoroutine(LoadSpriteAndReplace("StoryPage/c.png", text));
@@ -186,7 +186,7 @@ public class StoryPageManager : GamePageManager
             AudioManager.Instance.StopMusicByPath("Story/story3");
             ShowSkip();
 
-            StartCoroutine(LoadSpriteAndReplace("StoryPage/bg4.jpg", bg, (obj) =>
+            StartCoroutine(LoadSpriteAndReplace("StoryPage/bg4.jpg", bg, (tex) =>
             {
                 text.gameObject.SetActive(true);
                 StartCoroutine(LoadSpriteAndReplace("StoryPage/d.png", text));
