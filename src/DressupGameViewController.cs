@@ -205,8 +205,7 @@ public class DressupGameViewController : BaseView
 	/// </summary>
 	public void ChangeHairColor(string i)
 	{
-		string path;
-		path = "Level1/haircolor/highlihts_" + i + ".png";
+		string path = "Level1/haircolor/highlihts_" + i + ".png";
 		StartCoroutine(LoadTexture(path, (tex) =>
 		{
 			hair.sourceTexture = tex;

@@ -652,7 +652,7 @@ public class JuicePopup : BasePopUp
         m_curAudio = "effect/milk";
 
         Transform trans = tool.transform;
-        Transform des = tool.currentCollider.transform;
+        Transform dest = tool.currentCollider.transform;
 
         trans.DOLocalMove(new Vector3(-68, 194, 0), 0.6f);
         trans.DOLocalRotate(new Vector3(0, 0, -70), 0.6f);
@@ -669,7 +669,7 @@ public class JuicePopup : BasePopUp
         });
 
         s.Append(trans.DOLocalMoveX(-800, 0.4f).SetDelay(2.5f));
-        s.Append(des.DOLocalMoveX(13, 0.4f))
+        s.Append(dest.DOLocalMoveX(13, 0.4f))
             .OnComplete(() =>
         {
             StartCoroutine(ShowStraw());
